@@ -4,8 +4,8 @@ using Letai.Api;
 using Letai.Helpers;
 using Letai.PelvitixModels;
 using Letai.Pages;
-using Letai.Settings;
 using Xamarin.Forms;
+using Switch = Xamarin.Forms.Switch;
 
 namespace Letai.Views
 {

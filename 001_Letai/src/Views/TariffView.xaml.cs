@@ -1,7 +1,6 @@
 using System;
 using Letai.PelvitixModels;
 using Letai.Pages;
-using Letai.Settings;
 using Xamarin.Forms;
 
 namespace Letai.Views
