@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Letai.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AboutTheAppPage : ContentPage
+    {
+        public AboutTheAppPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
