@@ -324,13 +324,13 @@ namespace Letai.Api
 					{
 						switch ( registerType )
 						{
-							case "Шаг 3. Данные лицевого счета":
+							case Letai.Helpers.Messages.StepAccount:
 								url = Host+"/register?email="+Encode(email)+"&password1="+Encode(password)+"&lcnumber="+Encode(accountLogin)+"&word="+Encode(accountPasssword);
 								break;
-							case "Шаг 3. Данные карты Летай":
+							case Letai.Helpers.Messages.StepCard:
 								url = Host+"/register?email="+Encode(email)+"&password1="+Encode(password)+"&loginspd="+Encode(accountLogin)+"&passspd="+Encode(accountPasssword);
 								break;
-							case "Шаг 3. Подтвердить номер Летай":
+							case Letai.Helpers.Messages.StepMobile:
 								url = Host+"/register?email="+Encode(email)+"&password1="+Encode(password)+"&phonemob="+Encode(accountLogin.Substring( accountLogin.IndexOf( '9' ), 10 ))+"&codemobile=" + Encode(accountPasssword);
 								break;
 						}
