@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Letai.Views
 {
-    [XamlFilePath("Views\\AccountView.xaml")]
     public partial class AccountView : ContentView
     {
         public AccountView()
