@@ -52,6 +52,7 @@ namespace Letai.Views {
             // nothing sets it back to visible.
             SpdRecoveryLayout.IsVisible = false;
             SpdRecoveryLayout.IsVisible = contract.Type == Messages.InternetType;
+            TransferMoneyButton.IsVisible = contract.Type == Messages.Mobile;
         }
 
         private async void AutoPaymentButton_OnClicked(object sender, EventArgs e) {
@@ -77,6 +78,27 @@ namespace Letai.Views {
             contract.ExtraPhone = !string.IsNullOrEmpty(resphone.ExtraPhone) ? resphone.ExtraPhone : null;
 
             await Navigation.PushAsync(new SpdRecoveryPage {BindingContext = contract});
+        }
+
+        private async void ServicesButton_OnClicked(object sender, EventArgs e) {
+            var contract = BindingContext as ContractCommon;
+            if (contract == null) return;
+
+            await Navigation.PushAsync(new ServiceTabbedPage {BindingContext = contract});
+        }
+
+        private async void TogetherAccountButton_OnClicked(object sender, EventArgs e) {
+            var contract = BindingContext as ContractCommon;
+            if (contract == null) return;
+
+            await Navigation.PushAsync(new TogetherAccountPage {BindingContext = contract});
+        }
+
+        private async void TransferMoneyButton_OnClicked(object sender, EventArgs e) {
+            var contract = BindingContext as ContractCommon;
+            if (contract == null) return;
+
+            await Navigation.PushAsync(new TransferMoneyPage(contract.Id));
         }
     }
 }

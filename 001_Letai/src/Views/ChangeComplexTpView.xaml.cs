@@ -19,8 +19,8 @@ namespace Letai.Views
 		}
 
 	    /// <summary>
-	    /// Runs on every binding context change. It stops without showing the request panel when
-	    /// the tariff info response carries no RequestInfo.
+	    /// Runs on every binding context change and stores the fetched tariff info in the contract.
+	    /// The request panel is shown only when the response carries a RequestInfo.
 	    /// </summary>
 	    private async void ChangeComplexTpView_OnBindingContextChanged(object sender, EventArgs e)
 	    {
@@ -29,11 +29,15 @@ namespace Letai.Views
 	            return;
 	        _contract = bindingContext;
             var response = await ApiClient.GetTariffInfoList(_contract.AccountId);
-	        if (response?.RequestInfo == null)
+	        if (response == null)
 		        return;
-             _contract.RequestInfo.MainColor = Colors.BlueColor;
+            _contract.CurrentTariff = response.CurrentTariff;
+            _contract.AvailableTariffList = response.AvailableTariffList;
+            _contract.RequestInfo = response.RequestInfo;
+            _contract.RequestTariffInfo = response.RequestTariffInfo;
             if (_contract.RequestInfo != null)
             {
+                _contract.RequestInfo.MainColor = Colors.BlueColor;
                 RequestLayout.BindingContext = _contract.RequestInfo;
                 RequestLayout.IsVisible = true;
             }

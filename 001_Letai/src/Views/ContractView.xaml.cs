@@ -4,6 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Letai.PelvitixModels;
+using Letai.Api;
+using Letai.Pages;
 
 namespace Letai.Views
 {
@@ -27,6 +29,21 @@ namespace Letai.Views
             {
                 CurrentTariff.IsVisible = !bindingContext.IsComplexTp;
             }
+	    }
+
+	    private async void ChangeTariffButton_OnClicked(object sender, EventArgs e)
+	    {
+	        var contract = BindingContext as ContractCommon;
+	        if (contract == null)
+	            return;
+	        var tariffList = await ApiClient.GetTariffInfoList(contract.Id, contract.TariffId, contract.City);
+	        if (tariffList == null)
+	            return;
+	        contract.CurrentTariff = tariffList.CurrentTariff;
+	        contract.AvailableTariffList = tariffList.AvailableTariffList;
+	        contract.RequestInfo = tariffList.RequestInfo;
+	        contract.RequestTariffInfo = tariffList.RequestTariffInfo;
+	        await Navigation.PushAsync(new TariffsPage { BindingContext = contract });
 	    }
     }
 }
