@@ -10,8 +10,9 @@ namespace Letai.Api
 {
 	public class ApiClient
 	{	
-		private const string Host = "https://lk.operator.example/portal/mobile";
-        private const string HostForV3 = "https://lk.operator.example/portal/mobile/v3";
+		private static readonly string Host = Environment.GetEnvironmentVariable("LETAI_PORTAL") ?? "https://lk.operator.example/portal/mobile";
+        private static readonly string HostForV3 = Host + "/v3";
+		private static readonly string ImsiHost = Environment.GetEnvironmentVariable("LETAI_IMSI_HOST") ?? "http://203.0.113.10:7003";
 
 		private static string _accessToken;
 
@@ -598,7 +599,7 @@ namespace Letai.Api
 				using (var client = new HttpClient())
 				{
 					client.Timeout = TimeSpan.FromSeconds(30);
-					string url = "http://203.0.113.10:7003" + "/portal/mobile/auth_imsi";
+					string url = ImsiHost + "/portal/mobile/auth_imsi";
 					ApiAuthImsi apiAuth = JsonConvert.DeserializeObject<ApiAuthImsi>(
 						await client.GetStringAsync(url));
 					 
@@ -1019,7 +1020,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = "https://lk.operator.example/portal/mobile/changePassMegogo?abonId="+contractId+"&password="+Encode(password)+"&password2="+Encode(password)+"&token="+_accessToken;
+					string url = Host + "/changePassMegogo?abonId="+contractId+"&password="+Encode(password)+"&password2="+Encode(password)+"&token="+_accessToken;
 
 					return JsonConvert.DeserializeObject<ApiResponse>(await client.GetStringAsync(url));
 				}
@@ -1048,7 +1049,7 @@ namespace Letai.Api
 								Host+
 								"/regMegogo?abonId={0}&email={1}&servicetype={2}&flag={3}&token={4}",
 								contractId, email, action, discount, _accessToken)
-							: "https://lk.operator.example/portal/mobile/regMegogo?abonId=" + contractId + "&email=" + email + "&servicetype=" + action + "&token=" + _accessToken;
+							: Host + "/regMegogo?abonId=" + contractId + "&email=" + email + "&servicetype=" + action + "&token=" + _accessToken;
 						
 					}
 					return JsonConvert.DeserializeObject<ApiResponse>(await client.GetStringAsync(url));
