@@ -644,7 +644,7 @@ namespace PortalServer
 			l["points"] = (int)l["points"] - (int)p["cost"];
 			sub["loyOrders"].AsArray().Add(new JsonObject
 			{
-				["request_id"] = NewId(), ["product_name"] = C(p["title"]), ["quantity"] = "1", ["request_status"] = "Новая", ["date_start"] = Today,
+				["request_id"] = NewId(), ["product_name"] = C(p["title"]), ["quantity"] = "1", ["request_status"] = "Новая", ["date_start"] = DateTime.Today.ToString("yyyy-MM-dd"),
 				["_abonId"] = Q("abonId"), ["_dt"] = Q("dt"), ["_office"] = Q("office")
 			});
 			return Ok();
