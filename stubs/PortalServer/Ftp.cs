@@ -1,5 +1,6 @@
 // Stand-in for the speed test's FTP server: on 127.0.0.1 it serves /1MB.zip (1 MiB) and takes any upload
-// (e.g. upload/1MB.zip, recorded in the portal state's "ftpUploads"), with just the commands FtpWebRequest sends.
+// (e.g. upload/1MB.zip, recorded in the portal state's "ftpUploads"), with just the commands FtpWebRequest sends
+// (USER, PASS, OPTS, PWD, TYPE, PASV, RETR, STOR, QUIT).
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -47,14 +48,13 @@ namespace PortalServer
 				using var stream = client.GetStream();
 				var reader = new StreamReader(stream, Encoding.UTF8);
 				var writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\r\n" };
-				var dir = "/";
 				await writer.WriteLineAsync("220 FTP stand-in ready");
 				string line;
 				while ((line = await reader.ReadLineAsync()) != null)
 				{
 					var space = line.IndexOf(' ');
 					var arg = space < 0 ? "" : line.Substring(space + 1);
-					var path = arg.StartsWith('/') ? arg : dir.TrimEnd('/') + "/" + arg;
+					var path = "/" + arg.TrimStart('/');
 					switch ((space < 0 ? line : line.Substring(0, space)).ToUpperInvariant())
 					{
 						case "USER":
@@ -64,27 +64,18 @@ namespace PortalServer
 							await writer.WriteLineAsync("230 Logged in");
 							break;
 						case "PWD":
-							await writer.WriteLineAsync($"257 \"{dir}\"");
-							break;
-						case "CWD":
-							dir = path;
-							await writer.WriteLineAsync("250 OK");
+							await writer.WriteLineAsync("257 \"/\"");
 							break;
 						case "TYPE":
 						case "OPTS":
 							await writer.WriteLineAsync("200 OK");
 							break;
 						case "PASV":
-						case "EPSV":
 							data?.Stop();
 							data = new TcpListener(IPAddress.Loopback, 0);
 							data.Start();
 							var p = ((IPEndPoint)data.LocalEndpoint).Port;
-							await writer.WriteLineAsync(line.StartsWith("EPSV", StringComparison.OrdinalIgnoreCase)
-								? $"229 Entering Extended Passive Mode (|||{p}|)" : $"227 Entering Passive Mode (127,0,0,1,{p / 256},{p % 256})");
-							break;
-						case "SIZE":
-							await writer.WriteLineAsync(path == "/1MB.zip" ? "213 " + PortalHost.OneMb.Length : "550 Not found");
+							await writer.WriteLineAsync($"227 Entering Passive Mode (127,0,0,1,{p / 256},{p % 256})");
 							break;
 						case "RETR":
 							if (path != "/1MB.zip" || data == null)
