@@ -11,7 +11,7 @@ namespace Letai.Pages
         public PaymentCartPage(string accountId, string email, string payValue)
         {
             InitializeComponent();
-            var url = "http://payments.example/payment/call_script_mobile?account=" + Uri.EscapeDataString(accountId ?? string.Empty)
+            var url = (Environment.GetEnvironmentVariable("LETAI_PAYMENT_GATEWAY") ?? "http://payments.example") + "/payment/call_script_mobile?account=" + Uri.EscapeDataString(accountId ?? string.Empty)
                 + "&prv_id=1&client_email=" + Uri.EscapeDataString(email ?? string.Empty)
                 + "&sum=" + Uri.EscapeDataString(payValue ?? string.Empty);
             CartWebView.Navigated += CartWebViewOnNavigated;

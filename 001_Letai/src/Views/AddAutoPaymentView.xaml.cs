@@ -138,7 +138,7 @@ namespace Letai.Views
         /// </summary>
         public string MakeUri(AutoPaymentTemplate pay)
         {
-            var uri = "https://account.example/portal/mobile";
+            var uri = Environment.GetEnvironmentVariable("LETAI_AUTOPAYMENT_HOST") ?? "https://account.example/portal/mobile";
             string parameters = null;
             // Type 3 (USSD) leaves parameters null, and string concatenation treats null as empty.
             // For example, a schedule on day 10 for 500 appends "&day_pay=10&summa_order=500".
