@@ -8,6 +8,158 @@ namespace Letai.Droid {
     /// </summary>
     public partial class Resource {
         
+        public class Id {
+            
+            // aapt resource value: 0x7f0a0000
+            public const int ButtonUpdateOffline = 2131361792;
+            
+            // aapt resource value: 0x7f0a0001
+            public const int ImageViewAccountType = 2131361793;
+            
+            // aapt resource value: 0x7f0a0002
+            public const int LinearInternetTraffic = 2131361794;
+            
+            // aapt resource value: 0x7f0a0003
+            public const int LinearLogIn = 2131361795;
+            
+            // aapt resource value: 0x7f0a0004
+            public const int LinearLogo = 2131361796;
+            
+            // aapt resource value: 0x7f0a0005
+            public const int LinearOffline = 2131361797;
+            
+            // aapt resource value: 0x7f0a0006
+            public const int LinearPhoneContainer = 2131361798;
+            
+            // aapt resource value: 0x7f0a0007
+            public const int TextViewBalance = 2131361799;
+            
+            // aapt resource value: 0x7f0a0008
+            public const int TextViewMessageContent = 2131361800;
+            
+            // aapt resource value: 0x7f0a0009
+            public const int TextViewPhoneNumber = 2131361801;
+            
+            // aapt resource value: 0x7f0a000a
+            public const int TextViewProgressCircleMinutes = 2131361802;
+            
+            // aapt resource value: 0x7f0a000b
+            public const int TextViewProgressCircleMinutesTitle = 2131361803;
+            
+            // aapt resource value: 0x7f0a000c
+            public const int TextViewProgressCircleSms = 2131361804;
+            
+            // aapt resource value: 0x7f0a000d
+            public const int TextViewProgressCircleSmsTitle = 2131361805;
+            
+            // aapt resource value: 0x7f0a000e
+            public const int TextViewProgressCircleTraffic = 2131361806;
+            
+            // aapt resource value: 0x7f0a000f
+            public const int TextViewProgressCircleTrafficTitle = 2131361807;
+            
+            // aapt resource value: 0x7f0a0010
+            public const int TextViewTime = 2131361808;
+            
+            // aapt resource value: 0x7f0a0011
+            public const int okButton = 2131361809;
+            
+            // aapt resource value: 0x7f0a0012
+            public const int refreshImageView = 2131361810;
+            
+            // aapt resource value: 0x7f0a0013
+            public const int spinnerAccounts = 2131361811;
+            
+            // aapt resource value: 0x7f0a0014
+            public const int tvGb = 2131361812;
+            
+            // aapt resource value: 0x7f0a0015
+            public const int tvGbLabel = 2131361813;
+            
+            // aapt resource value: 0x7f0a0016
+            public const int tvMin = 2131361814;
+            
+            // aapt resource value: 0x7f0a0017
+            public const int tvMinLabel = 2131361815;
+            
+            // aapt resource value: 0x7f0a0018
+            public const int tvMinutes = 2131361816;
+            
+            // aapt resource value: 0x7f0a0019
+            public const int tvMobileBalance = 2131361817;
+            
+            // aapt resource value: 0x7f0a001a
+            public const int tvMobileBalanceNumber = 2131361818;
+            
+            // aapt resource value: 0x7f0a001b
+            public const int tvMobileRubleSign = 2131361819;
+            
+            // aapt resource value: 0x7f0a001c
+            public const int tvSms = 2131361820;
+            
+            // aapt resource value: 0x7f0a001d
+            public const int tvSmsLabel = 2131361821;
+            
+            // aapt resource value: 0x7f0a001e
+            public const int widgetBottom = 2131361822;
+            
+            // aapt resource value: 0x7f0a001f
+            public const int widgetErrorText = 2131361823;
+            
+            // aapt resource value: 0x7f0a0020
+            public const int widgetMessages = 2131361824;
+            
+            // aapt resource value: 0x7f0a0021
+            public const int widgetProgressBar = 2131361825;
+            
+            // aapt resource value: 0x7f0a0022
+            public const int widgetRelativeLayout = 2131361826;
+            
+            // aapt resource value: 0x7f0a0023
+            public const int widgetStatusMessageTextView = 2131361827;
+            
+            // aapt resource value: 0x7f0a0024
+            public const int widgetUpdateTextView = 2131361828;
+            
+            // aapt resource value: 0x7f0a0025
+            public const int widget_update_icon = 2131361829;
+            
+            static Id() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Id() {
+            }
+        }
+        
+        public class Layout {
+            
+            // aapt resource value: 0x7f0c0000
+            public const int Widget = 2131492864;
+            
+            // aapt resource value: 0x7f0c0001
+            public const int WidgetBigTransparent = 2131492865;
+            
+            // aapt resource value: 0x7f0c0002
+            public const int WidgetSmall = 2131492866;
+            
+            // aapt resource value: 0x7f0c0003
+            public const int WidgetSmallTransparent = 2131492867;
+            
+            // aapt resource value: 0x7f0c0004
+            public const int configureLayout = 2131492868;
+            
+            // aapt resource value: 0x7f0c0005
+            public const int widgetBig = 2131492869;
+            
+            static Layout() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Layout() {
+            }
+        }
+        
         public partial class Styleable {
             
             static Styleable() {
@@ -624,6 +776,124 @@ namespace Letai.Droid {
                 
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
             }
+            
+            public static int[] ActionBar;
+            
+            public static int[] ActionBarLayout;
+            
+            public static int[] ActionMenuItemView;
+            
+            public static int[] ActionMenuView;
+            
+            public static int[] ActionMode;
+            
+            public static int[] ActivityChooserView;
+            
+            public static int[] AlertDialog;
+            
+            public static int[] AppBarLayout;
+            
+            public static int[] AppBarLayoutStates;
+            
+            public static int[] AppBarLayout_Layout;
+            
+            public static int[] AppCompatImageView;
+            
+            public static int[] AppCompatSeekBar;
+            
+            public static int[] AppCompatTextHelper;
+            
+            public static int[] AppCompatTextView;
+            
+            public static int[] AppCompatTheme;
+            
+            public static int[] BottomNavigationView;
+            
+            public static int[] BottomSheetBehavior_Layout;
+            
+            public static int[] ButtonBarLayout;
+            
+            public static int[] CardView;
+            
+            public static int[] CollapsingToolbarLayout;
+            
+            public static int[] CollapsingToolbarLayout_Layout;
+            
+            public static int[] ColorStateListItem;
+            
+            public static int[] CompoundButton;
+            
+            public static int[] CoordinatorLayout;
+            
+            public static int[] CoordinatorLayout_Layout;
+            
+            public static int[] DesignTheme;
+            
+            public static int[] DrawerArrowToggle;
+            
+            public static int[] FloatingActionButton;
+            
+            public static int[] FloatingActionButton_Behavior_Layout;
+            
+            public static int[] ForegroundLinearLayout;
+            
+            public static int[] LinearLayoutCompat;
+            
+            public static int[] LinearLayoutCompat_Layout;
+            
+            public static int[] ListPopupWindow;
+            
+            public static int[] LoadingImageView;
+            
+            public static int[] MapAttrs;
+            
+            public static int[] MediaRouteButton;
+            
+            public static int[] MenuGroup;
+            
+            public static int[] MenuItem;
+            
+            public static int[] MenuView;
+            
+            public static int[] NavigationView;
+            
+            public static int[] PopupWindow;
+            
+            public static int[] PopupWindowBackgroundState;
+            
+            public static int[] RecycleListView;
+            
+            public static int[] RecyclerView;
+            
+            public static int[] ScrimInsetsFrameLayout;
+            
+            public static int[] ScrollingViewBehavior_Layout;
+            
+            public static int[] SearchView;
+            
+            public static int[] SignInButton;
+            
+            public static int[] SnackbarLayout;
+            
+            public static int[] Spinner;
+            
+            public static int[] SwitchCompat;
+            
+            public static int[] TabItem;
+            
+            public static int[] TabLayout;
+            
+            public static int[] TextAppearance;
+            
+            public static int[] TextInputLayout;
+            
+            public static int[] Toolbar;
+            
+            public static int[] View;
+            
+            public static int[] ViewBackgroundHelper;
+            
+            public static int[] ViewStubCompat;
             
             private Styleable() {
             }

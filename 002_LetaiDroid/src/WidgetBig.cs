@@ -180,7 +180,7 @@ namespace Letai.Droid
                                         // TrafficInfo for mobile lines. If it is null there, the
                                         // exception falls into the catch below and the widget
                                         // shows the error state.
-                                        TrafficInfo = (await ApiClient.GetBalanceInfo(contractCollection.Phone));
+                                        TrafficInfo = (await ApiClient.GetBalanceInfo(contractCollection.Phone, null, null));
                                         // The stored phone has no country code; "9001234567" is
                                         // shown as "+79001234567".
                                         widgetView.SetTextViewText(Resource.Id.tvMobileBalanceNumber, "+7" + contractCollection.Phone);

@@ -207,7 +207,7 @@ namespace Letai.Droid
 
                                         // TrafficInfo must be loaded before SetVisibilityUp, which
                                         // reads its fields for the circles.
-                                        TrafficInfo = await ApiClient.GetBalanceInfo(contractCollection.Phone);
+                                        TrafficInfo = await ApiClient.GetBalanceInfo(contractCollection.Phone, null, null);
                                         
                                         // The saved phone is stored without the country prefix, so
                                         // "+7" is added only for display. For example, 9001234567

@@ -16,6 +16,8 @@ using Letai.Interfaces;
 using System.Collections.Generic;
 using Plugin.Settings;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Letai.Droid.Activities.SpeedTestActivity))]
+
 namespace Letai.Droid.Activities {
    
     [Activity]
@@ -26,12 +28,14 @@ namespace Letai.Droid.Activities {
         /// progress event arrives.
         /// </summary>
         private double _temp = -1;
-        private const string TestUrl = "speedtest.tele2.net";
+        private static readonly string TestUrl = Environment.GetEnvironmentVariable("LETAI_SPEED_PING_HOST") ?? "speedtest.tele2.net";
+        private static readonly string HttpHost = Environment.GetEnvironmentVariable("LETAI_SPEED_HTTP") ?? "http://speedtest.tele2.net";
+        private static readonly string FtpHost = Environment.GetEnvironmentVariable("LETAI_SPEED_FTP") ?? "ftp://speedtest.tele2.net";
         private TaskCompletionSource<bool> _taskCompletion;
         /// <summary>
         /// Base address for posting results; the endpoint name is appended.
         /// </summary>
-        private const string SpeedTestHost = "http://203.0.113.10:4000/mobileApi/";
+        private static readonly string SpeedTestHost = Environment.GetEnvironmentVariable("LETAI_SPEED_RESULTS") ?? "http://203.0.113.10:4000/mobileApi/";
         private Stopwatch _stopwatch;
         private WebClient _webClient;
         private SpeedInfoModel _speedInfoModel;
@@ -48,6 +52,7 @@ namespace Letai.Droid.Activities {
                 _speedInfoModel = new SpeedInfoModel {
                     Login = login,
                     IsImsi = isImsi,
+                    Ping = -1, DownloadHttp = -1, DownloadFttp = -1, UploadFtp = -1,
                     Lac = CrossSettings.Current.GetValueOrDefault<string>("GpsLac", null),
                     CellId = CrossSettings.Current.GetValueOrDefault<string>("GpsCellId", null),
                     EnbId = CrossSettings.Current.GetValueOrDefault<string>("GpsEnbId", null),
@@ -99,7 +104,7 @@ namespace Letai.Droid.Activities {
                         _taskCompletion = new TaskCompletionSource<bool>();
                         try {
                             _stopwatch.Start();
-                            _webClient.DownloadDataAsync(new Uri("http://speedtest.tele2.net/1MB.zip"));
+                            _webClient.DownloadDataAsync(new Uri(HttpHost + "/1MB.zip"));
                             result = await _taskCompletion.Task;
                         } catch {
                             result = false;
@@ -158,7 +163,7 @@ namespace Letai.Droid.Activities {
                         _taskCompletion = new TaskCompletionSource<bool>();
                         try {
                             _stopwatch.Start();
-                            _webClient.DownloadDataAsync(new Uri("ftp://speedtest.tele2.net/1MB.zip"));
+                            _webClient.DownloadDataAsync(new Uri(FtpHost + "/1MB.zip"));
                             result = await _taskCompletion.Task;
                         } catch (Exception e) {
                             result = false;
@@ -197,7 +202,7 @@ namespace Letai.Droid.Activities {
                                 // The stopwatch starts after reading the asset so file read time
                                 // is not counted in the rate.
                                 _stopwatch.Start();
-                                _webClient.UploadDataAsync(new Uri("ftp://speedtest.tele2.net/upload/1MB.zip"),
+                                _webClient.UploadDataAsync(new Uri(FtpHost + "/upload/1MB.zip"),
                                     Encoding.UTF8.GetBytes(data));
                                 result = await _taskCompletion.Task;
                             }

@@ -1,5 +1,7 @@
 using Letai.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Letai.Droid.Recievers.ConnectionStateReciever))]
+
 namespace Letai.Droid.Recievers
 {
     public class ConnectionStateReciever : INetworkConnection
