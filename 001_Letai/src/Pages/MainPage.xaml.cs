@@ -54,6 +54,8 @@ namespace Letai.Pages
                 new MenuItem {Text = Messages.Settings, ImageSourse = "MenuSettings.png", Type = typeof(SettingsPage), IsVisible = true},
                 new MenuItem {Text = "Сертификаты", ImageSourse = "MenuLoyality.png", Type = typeof(CertificatePage), IsVisible = true},
                 new MenuItem {Text = "Страхование", ImageSourse = "MenuLoyality.png", Type = typeof(string), IsVisible = true},
+                new MenuItem {Text = Messages.Offices, ImageSourse = "MenuOffices.png", Type = typeof(OfficesPage), IsVisible = true},
+                new MenuItem {Text = Messages.CameraRecorders, ImageSourse = "MenuCameras.png", Type = typeof(VideoPageList), IsVisible = true},
                 new MenuItem {Text = Messages.Help, ImageSourse = "MenuHelp.png", Type = typeof(HelpPage), IsVisible = true},
                 new MenuItem {Text = Messages.AboutTheApp, ImageSourse = "MenuInfo.png", Type = typeof(AboutTheAppPage), IsVisible = true},
             };
@@ -144,6 +146,10 @@ namespace Letai.Pages
                     // Passing the number makes GetClientInfo pick the contract matching that phone
                     // instead of the first mobile account.
                     await GetClientInfo(apiAuthImsi.CurrentPhone);
+                    SendNotification();
+                    CheckSpeed(apiAuthImsi.CurrentPhone, 1);
+                    if (!CrossSettings.Current.GetValueOrDefault("imsiAlertShown", false))
+                        ShowImsiAlert();
                     if (Device.RuntimePlatform == Device.iOS)
                     {
                         DependencyService.Get<IWidget>().IsAuthorizationImsi(true);
@@ -185,6 +191,8 @@ namespace Letai.Pages
                 }
                 LoginLabel.Text = login;
                 await GetClientInfo(null);
+                SendNotification();
+                CheckSpeed(login, 0);
                 if (Device.RuntimePlatform == Device.iOS)
                 {
                     DependencyService.Get<IWidget>().IsAuthorizationImsi(false);
