@@ -4,7 +4,8 @@
 //   tap X | type NAME TEXT | toggle X | pick NAME ITEM | menu | back | answer BUTTON | wait SECONDS
 //   widget add small|big|small-transparent|big-transparent | widget refresh | widget remove ID
 //   push key=value ... | push tap | quit
-// X is an x:Name (a resource id name on Android screens) or a text shown on the screen.
+// X is an x:Name (a resource id name on Android screens) or a text shown on the screen. Widget
+// steps are done on the home screen, which then shows the widgets; the next other step is on the app.
 // Tests may drive it the same way: Phone.Start(), Phone.Do(step), Phone.Screen().
 using System;
 using System.Collections.Generic;
@@ -45,6 +46,7 @@ public static class Phone
 	static readonly Dictionary<Activity, int> Configuring = new Dictionary<Activity, int>();
 	static readonly HashSet<object> Notified = new HashSet<object>();
 	static Dictionary<string, string> _push = new Dictionary<string, string>();
+	static bool _home;
 
 	public static void Main()
 	{
@@ -78,6 +80,7 @@ public static class Phone
 	public static void Do(string step)
 	{
 		var verb = Split(step, out var rest);
+		_home = verb == "widget";
 		switch (verb) {
 		case "tap": Tap(rest); break;
 		case "type": Type(Split(rest, out var text), text); break;
@@ -106,6 +109,7 @@ public static class Phone
 		MainThread.Settle();
 		foreach (var c in Configuring.Where(c => !Activity.Started.Contains(c.Key)).ToList()) {
 			Configuring.Remove(c.Key);
+			_home = true;
 			if (c.Key.Result != Android.App.Result.Ok) {
 				Console.WriteLine("[launcher] widget " + c.Value + " is not placed");
 				RemoveWidget(c.Value);
@@ -125,7 +129,7 @@ public static class Phone
 		var activity = Foreground;
 		foreach (var n in Android.App.NotificationManager.Posted.Values.Where(Notified.Add))
 			s.AppendLine("[notification] " + n.Title + ": " + n.Text);
-		if (activity == null) {
+		if (activity == null || _home && !Configuring.ContainsKey(activity)) {
 			s.AppendLine("== home screen ==");
 			foreach (var w in Widgets.PlacedWidgets)
 				s.AppendLine("widget " + w.Key + " " + w.Value.Name + ": " + WidgetText(w.Key));
@@ -143,9 +147,9 @@ public static class Phone
 		} else
 			s.AppendLine("== " + activity.GetType().Name + " ==");
 		foreach (var n in Nodes().Where(n => n.Shown))
-			s.AppendLine(n.Kind + (n.Name != null ? " " + n.Name : "") + ": " + n.Text
+			s.AppendLine(n.Kind + (n.Name != null ? " " + n.Name : "") + (string.IsNullOrEmpty(n.Text) ? "" : ": " + n.Text)
 				+ ((n.El as VisualElement)?.IsEnabled == false && n.Kind != "row" ? " (disabled)" : ""));
-		var d = Dialogs.Top;
+		var d = activity is FormsAppCompatActivity ? Dialogs.Top : null;
 		if (d != null)
 			s.AppendLine((d.IsActionSheet ? "sheet" : "alert") + " \"" + d.Title + "\": " + d.Message + " " + string.Join(" ", d.Buttons.Select(b => "[" + b + "]")));
 		return s.ToString();
@@ -277,8 +281,7 @@ public static class Phone
 
 	static void Tap(string target)
 	{
-		var dialog = Dialogs.Top;
-		if (dialog != null) {
+		if (Foreground is FormsAppCompatActivity && Dialogs.Top != null) {
 			Dialogs.Answer(target);
 			return;
 		}
