@@ -4,7 +4,8 @@
 //   tap X | type NAME TEXT | toggle X | pick NAME ITEM | menu | back | answer BUTTON | wait SECONDS
 //   widget add small|big|small-transparent|big-transparent | widget refresh | widget remove ID
 //   push key=value ... | push tap | quit
-// X is an x:Name (a resource id name on Android screens) or a text shown on the screen. Widget
+// X is an x:Name (a resource id name on Android screens) or a text shown on the screen ("X #2": the
+// second one). Widget
 // steps are done on the home screen, which then shows the widgets; the next other step is on the app.
 // Tests may drive it the same way: Phone.Start(), Phone.Do(step), Phone.Screen().
 using System;
@@ -268,13 +269,17 @@ public static class Phone
 	static Node Find(string target, params string[] kinds)
 	{
 		var nodes = Nodes();
+		var nth = Regex.Match(target, "^(.*) #(\\d+)$");
+		var k = nth.Success ? int.Parse(nth.Groups[2].Value) : 1;
+		var t = nth.Success ? nth.Groups[1].Value : target;
 		bool Fits(Node n) => kinds.Length == 0 || kinds.Contains(n.Kind.Trim());
-		return nodes.FirstOrDefault(n => n.Name == target)
-			?? nodes.FirstOrDefault(n => n.Text == target && Fits(n))
-			?? nodes.FirstOrDefault(n => n.Text == target)
-			?? nodes.FirstOrDefault(n => n.Text?.Contains(target) == true && Fits(n))
-			?? nodes.FirstOrDefault(n => n.Text?.Contains(target) == true)
-			?? throw new ArgumentException("not on the screen: " + target);
+		foreach (var rule in new Func<Node, bool>[] { n => n.Name == t, n => n.Text == t && Fits(n), n => n.Text == t,
+			n => n.Text?.Contains(t) == true && Fits(n), n => n.Text?.Contains(t) == true }) {
+			var hits = nodes.Where(rule).ToList();
+			if (hits.Count >= k)
+				return hits[k - 1];
+		}
+		throw new ArgumentException("not on the screen: " + target);
 	}
 
 	// ---- steps ----
