@@ -204,13 +204,14 @@ public static class Phone
 			Add(Tappable(l) ? "link" : "label", l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(sp => sp.Text)) : l.Text);
 			return;
 		case Entry en:
-			Add("entry", en.IsPassword && !string.IsNullOrEmpty(en.Text) ? new string('*', en.Text.Length) : en.Text);
+			Add("entry", string.IsNullOrEmpty(en.Text) ? (string.IsNullOrEmpty(en.Placeholder) ? "" : "(" + en.Placeholder + ")")
+				: en.IsPassword ? new string('*', en.Text.Length) : en.Text);
 			return;
 		case Editor ed: Add("editor", ed.Text); return;
 		case Button b: Add("button", b.Text); return;
 		case Switch sw: Add("switch", sw.IsToggled ? "on" : "off"); return;
 		case Picker p:
-			Add("picker", p.Title + ": " + string.Join(" | ", p.Items.Select((i, k) => k == p.SelectedIndex ? "[" + i + "]" : i)));
+			Add("picker", (string.IsNullOrEmpty(p.Title) ? "" : p.Title + ": ") + string.Join(" | ", p.Items.Select((i, k) => k == p.SelectedIndex ? "[" + i + "]" : i)));
 			return;
 		case DatePicker dp: Add("date", dp.Date.ToString("yyyy-MM-dd")); return;
 		case ActivityIndicator ai: if (ai.IsRunning) Add("busy", "..."); return;
