@@ -188,8 +188,9 @@ namespace PortalServer
 
 		static void Close(JsonObject service)
 		{
-			foreach (var k in new[] { "orderId", "startDate", "endDate", "activationCode" })
+			foreach (var k in new[] { "orderId", "startDate", "activationCode" })
 				service.Remove(k);
+			service["endDate"] = null;
 		}
 
 		JsonNode Tariff(string id) => S["tariffs"][id] == null ? null : With(S["tariffs"][id], "tariffId", id);
@@ -288,6 +289,9 @@ namespace PortalServer
 				{
 					if (c == null)
 						return Err(NoContract);
+					// The portal always sends "endDate", null while the service is not closing.
+					foreach (var s in Objs(c["_services"]).Where(x => !x.ContainsKey("endDate")))
+						s["endDate"] = null;
 					var list = Objs(c["_services"]).Where(x => name == "newServices2" || (x["orderId"] != null) == (name == "getServiceAbon"));
 					return new JsonObject { ["status"] = true, [name == "getServiceAbon" ? "order" : "services"] = Arr(list) };
 				}
@@ -561,7 +565,7 @@ namespace PortalServer
 				c["_services"].AsArray().Add(free = (JsonObject)C(all[0]));
 			free["orderId"] = NewId();
 			free["startDate"] = Today;
-			free.Remove("endDate");
+			free["endDate"] = null;
 			if (Str(free["serviceType"]) == "2")
 				free["activationCode"] = "AV-" + Str(free["orderId"]);
 			return new JsonObject { ["status"] = true, ["orderId"] = C(free["orderId"]), ["startDate"] = Today, ["activationCode"] = C(free["activationCode"]) };
