@@ -84,13 +84,14 @@ namespace Letai.Pages
                     loyalityAccount.Client = _client;
                 }
 
-                // Pops this page first so going back from LoyalityMainPage does not return to the
-                // registration form.
-                await Navigation.PopAsync();
-                await Navigation.PushAsync(new LoyalityMainPage
+                // Puts LoyalityMainPage under this page and pops this one, so going back from
+                // LoyalityMainPage does not return to the registration form (a popped page can no
+                // longer push).
+                Navigation.InsertPageBefore(new LoyalityMainPage
                 {
                     BindingContext = loyalityAccount
-                });
+                }, this);
+                await Navigation.PopAsync();
 
                 return;
             }
