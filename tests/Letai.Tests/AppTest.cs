@@ -77,6 +77,8 @@ namespace Letai.Tests
 
 		public void Dispose()
 		{
+			for (; Dialogs.Top != null; MainThread.Settle())
+				Dialogs.Cancel();
 			foreach (var activity in Activity.Started.Reverse())
 				activity.Finish();
 			MainThread.Settle();
