@@ -291,6 +291,11 @@ public static class Phone
 			Dialogs.Answer(target);
 			return;
 		}
+		var tab = Xamarin.Forms.Platform.Android.Screen.Pages.OfType<TabbedPage>().SelectMany(t => t.Children).FirstOrDefault(p => p.Title == target);
+		if (tab != null) {
+			((TabbedPage)tab.Parent).CurrentPage = tab;
+			return;
+		}
 		var node = Find(target, "button", "link", "toolbar", "more", "row", "pin", "image");
 		switch (node.El) {
 		case AView view: view.PerformClick(); return;
