@@ -140,6 +140,8 @@ namespace Xamarin.Forms.Platform.Android
 
 		static readonly BlockingCollection<(SendOrPostCallback, object)> Queue = new BlockingCollection<(SendOrPostCallback, object)>();
 		static int _asyncVoids, _http, _loads;
+		// When the last HTTP call's headers arrived: its body is still read, untracked, after that.
+		static long _lastHttpStop;
 
 		static MainThread()
 		{
@@ -185,7 +187,8 @@ namespace Xamarin.Forms.Platform.Android
 					continue;
 				}
 				var busy = Volatile.Read(ref _http) > 0 || Volatile.Read(ref _loads) > 0;
-				if (!busy && (Volatile.Read(ref _asyncVoids) <= Dialogs.Open.Count || quiet.ElapsedMilliseconds > 1000))
+				var lastHttp = Stopwatch.GetElapsedTime(Volatile.Read(ref _lastHttpStop)).TotalMilliseconds;
+				if (!busy && (Volatile.Read(ref _asyncVoids) <= Dialogs.Open.Count || quiet.ElapsedMilliseconds > 1000 && lastHttp > 3000))
 					return;
 				if (Queue.TryTake(out work, 10)) {
 					Run(work);
@@ -219,8 +222,10 @@ namespace Xamarin.Forms.Platform.Android
 			{
 				if (e.Key.EndsWith("HttpRequestOut.Start"))
 					Interlocked.Increment(ref _http);
-				else if (e.Key.EndsWith("HttpRequestOut.Stop"))
+				else if (e.Key.EndsWith("HttpRequestOut.Stop")) {
+					Volatile.Write(ref _lastHttpStop, Stopwatch.GetTimestamp());
 					Interlocked.Decrement(ref _http);
+				}
 			}
 
 			public void OnCompleted() { }
