@@ -5,7 +5,7 @@
 // host playing the device (the phone, tests) through the host API below:
 //   MainThread.Settle()  runs the app's main thread (a single-threaded queue) until its pending
 //                        work is done: queue empty, no HTTP call in flight, no async void running
-//                        except those awaiting an open dialog (else 1 s with nothing queued).
+//                        except those awaiting an open dialog (else 1 s with nothing queued, 3 s after an HTTP reply).
 //                        The thread that settles is the main thread.
 //   Dialogs.Open/Top, Dialogs.Answer(button), Dialogs.Cancel()  the open alerts/action sheets.
 //   Screen.Pages/Page, Screen.Back(), Screen.OpenedUris, Screen.WebText(webView).
