@@ -57,8 +57,8 @@ namespace Letai.Views
             if (entry.Text != string.Empty)
                 return;
             entry.TextColor = Colors.GrayColor;
-            entry.Text = Messages.Login;
             LoginLabel.IsVisible = false;
+            entry.Text = Messages.Login;
         }
 
         private void PasswordEntry_OnUnfocused(object sender, FocusEventArgs e)
@@ -69,8 +69,8 @@ namespace Letai.Views
             if (entry.Text != string.Empty)
                 return;
             entry.TextColor = Colors.GrayColor;
-            entry.Text = Messages.Password;
             PasswordLabel.IsVisible = false;
+            entry.Text = Messages.Password;
         }
 
         private void Entry_OnTextChanged(object sender, TextChangedEventArgs e)
