@@ -289,12 +289,6 @@ namespace PortalServer
 				{
 					if (c == null)
 						return Err(NoContract);
-					// The portal always sends "endDate", null while the service is not closing.
-					foreach (var s in Objs(c["_services"]).Where(x => !x.ContainsKey("endDate")))
-						s["endDate"] = null;
-					// and a Megogo service's "loginmeg", null before its subscription.
-					foreach (var s in Objs(c["_services"]).Where(x => Str(x["serviceType"]) == "4" && !x.ContainsKey("loginmeg")))
-						s["loginmeg"] = null;
 					var list = Objs(c["_services"]).Where(x => name == "newServices2" || (x["orderId"] != null) == (name == "getServiceAbon"));
 					return new JsonObject { ["status"] = true, [name == "getServiceAbon" ? "order" : "services"] = Arr(list) };
 				}
@@ -676,7 +670,7 @@ namespace PortalServer
 			{
 				if (!active)
 					return Err("Подписка Megogo не оформлена");
-				m.Remove("loginmeg");
+				m["loginmeg"] = null;
 				Close(m);
 				return Ok();
 			}
