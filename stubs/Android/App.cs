@@ -4,7 +4,7 @@
 //   Android.App.Application.Context            the app's Context (static)
 //   Android.App.Activity.Started               static IReadOnlyList<Activity>: started, not finished, in order; last = foreground
 //   Activity.Views                              IReadOnlyDictionary<int, View>: the views looked up so far, by resource id
-//   Activity.ResultCode / .Result / .ResultData the code (Result.Ok/Canceled, Result is the same) and data Intent SetResult gave
+//   Activity.Result                             what SetResult gave (Result.Ok/Canceled)
 //   Android.Content.Context.StartActivity(intent)  creates intent.ComponentType, sets its Intent, runs OnCreate(null), OnStart, OnResume
 //   Context.SendBroadcast(intent)              creates the receiver intent.ComponentType names and calls OnReceive(context, intent)
 //   Android.Content.Intent(Context, Type) / Intent(string action, Uri, Context, Type); PutExtra, GetStringExtra,
@@ -14,7 +14,7 @@
 //   Android.Appwidget.AppWidgetManager.GetInstance(context): AllocateAppWidgetId(Type provider) (new id > 0),
 //     Views(int widgetId) (its last RemoteViews or null), Remove(int widgetId), PlacedWidgets (IReadOnlyDictionary<int, Type>)
 //   Android.Widget.RemoteViews.Texts (IReadOnlyDictionary<int, string>), IsVisible(int viewId) (it and the views around it
-//     in the layout not Invisible/Gone), Clicks (IReadOnlyDictionary<int, PendingIntent>)
+//     in the layout not Invisible/Gone)
 //   Android.App.PendingIntent.Intent; Android.App.NotificationManager.Posted (static, id -> Notification with Title, Text)
 //   Firebase.Messaging.RemoteMessage(IDictionary<string, string> data); Firebase.Iid.FirebaseInstanceId.Instance.Token
 // Settings (environment): LETAI_NETWORK_TYPE ("MOBILE" or "WIFI", default WIFI) for the active network's type name;
@@ -53,9 +53,7 @@ namespace Android.App
 
         public Intent Intent { get; set; }
         public IReadOnlyDictionary<int, View> Views => views;
-        public Result ResultCode { get; private set; } = Result.Canceled;
-        public Result Result => ResultCode;
-        public Intent ResultData { get; private set; }
+        public Result Result { get; private set; } = Result.Canceled;
 
         internal static void Start(Intent intent)
         {
@@ -85,11 +83,7 @@ namespace Android.App
 
         public void SetResult(Result resultCode) => SetResult(resultCode, null);
 
-        public void SetResult(Result resultCode, Intent data)
-        {
-            ResultCode = resultCode;
-            ResultData = data;
-        }
+        public void SetResult(Result resultCode, Intent data) => Result = resultCode;
 
         public void Finish()
         {

@@ -41,9 +41,9 @@ namespace Xamarin.Forms
 				return;
 			_done = true;
 			MessagingCenter.Subscribe<Page, AlertArguments>(Dialogs.Subscriber, Page.AlertSignalName, (p, a) =>
-				Dialogs.Show(new Dialog(p, a.Title, a.Message, new[] { a.Accept, a.Cancel }, false, b => a.SetResult(b != null && b == a.Accept))));
+				Dialogs.Show(new Dialog(a.Title, a.Message, new[] { a.Accept, a.Cancel }, false, b => a.SetResult(b != null && b == a.Accept))));
 			MessagingCenter.Subscribe<Page, ActionSheetArguments>(Dialogs.Subscriber, Page.ActionSheetSignalName, (p, a) =>
-				Dialogs.Show(new Dialog(p, a.Title, null, new[] { a.Destruction }.Concat(a.Buttons ?? new string[0]).Concat(new[] { a.Cancel }).ToArray(), true, a.SetResult)));
+				Dialogs.Show(new Dialog(a.Title, null, new[] { a.Destruction }.Concat(a.Buttons ?? new string[0]).Concat(new[] { a.Cancel }).ToArray(), true, a.SetResult)));
 		}
 
 		class SystemResources : ISystemResourcesProvider
@@ -238,9 +238,8 @@ namespace Xamarin.Forms.Platform.Android
 	{
 		readonly Action<string> _answer;
 
-		internal Dialog(Page page, string title, string message, string[] buttons, bool isActionSheet, Action<string> answer)
+		internal Dialog(string title, string message, string[] buttons, bool isActionSheet, Action<string> answer)
 		{
-			Page = page;
 			Title = title;
 			Message = message;
 			Buttons = buttons.Where(b => b != null).ToList();
@@ -248,7 +247,6 @@ namespace Xamarin.Forms.Platform.Android
 			_answer = answer;
 		}
 
-		public Page Page { get; }
 		public string Title { get; }
 		public string Message { get; }
 		public IReadOnlyList<string> Buttons { get; }
@@ -265,13 +263,8 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>Open dialogs, oldest first; the last is on top.</summary>
 		public static IReadOnlyList<Dialog> Open => Shown.ToList();
 		public static Dialog Top => Shown.LastOrDefault();
-		public static event Action<Dialog> Opened;
 
-		internal static void Show(Dialog dialog)
-		{
-			Shown.Add(dialog);
-			Opened?.Invoke(dialog);
-		}
+		internal static void Show(Dialog dialog) => Shown.Add(dialog);
 
 		internal static void Clear() => Shown.Clear();
 

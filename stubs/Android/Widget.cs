@@ -118,12 +118,10 @@ namespace Android.Widget
         private readonly int layoutId;
         private readonly Dictionary<int, string> texts = new Dictionary<int, string>();
         private readonly Dictionary<int, ViewStates> visibility = new Dictionary<int, ViewStates>();
-        private readonly Dictionary<int, PendingIntent> clicks = new Dictionary<int, PendingIntent>();
 
         public RemoteViews(string packageName, int layoutId) => this.layoutId = layoutId;
 
         public IReadOnlyDictionary<int, string> Texts => texts;
-        public IReadOnlyDictionary<int, PendingIntent> Clicks => clicks;
 
         public bool IsVisible(int viewId)
         {
@@ -134,7 +132,7 @@ namespace Android.Widget
 
         public void SetTextViewText(int viewId, string text) => texts[viewId] = text;
         public void SetViewVisibility(int viewId, ViewStates visibility) => this.visibility[viewId] = visibility;
-        public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) => clicks[viewId] = pendingIntent;
+        public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) { }
 
         // What the widget host keeps: a copy, as Android parcels the views on each update.
         internal RemoteViews Copy()
@@ -142,7 +140,6 @@ namespace Android.Widget
             var copy = new RemoteViews(null, layoutId);
             foreach (var t in texts) copy.texts[t.Key] = t.Value;
             foreach (var v in visibility) copy.visibility[v.Key] = v.Value;
-            foreach (var c in clicks) copy.clicks[c.Key] = c.Value;
             return copy;
         }
     }
