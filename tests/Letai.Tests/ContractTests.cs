@@ -63,6 +63,17 @@ namespace Letai.Tests
 		}
 
 		[Fact]
+		public void TariffChangeAfterTheServicesPageStillClosesItsServices()
+		{
+			SignIn();
+			Account("100002");
+			Do("tap Управление услугами #3", "back", "tap Сменить тарифный план #2");
+			Assert.Contains("При переходе будут закрыты следующие услуги:\nТурбо-кнопка", Do("tap Перейти"));
+			Do("answer Перейти", "answer Хорошо");
+			Assert.Null(Service("200204", "301")["orderId"]);
+		}
+
+		[Fact]
 		public void BundleTariffChangeShowsTheRequestAndCancelsIt()
 		{
 			SignIn();

@@ -37,24 +37,21 @@ namespace Letai.Pages
             if (contract == null)
                 return;
 
-            // The closable-service lists are filled only when services were not loaded yet; if
-            // another page already filled ServiceCollection they stay empty and the warning lists
-            // no services.
+            // Services are loaded only when not loaded yet; the closable-service lists are filled
+            // from whatever collection the contract then holds, even one another page loaded.
             if (contract.ServiceCollection == null)
-            {
                 contract.ServiceCollection = await ApiClient.GetServicesInfo(contract.AccountId, contract.Id, contract.City);
-                if (contract.ServiceCollection != null)
-                    foreach (var service in contract.ServiceCollection)
+            if (contract.ServiceCollection != null)
+                foreach (var service in contract.ServiceCollection)
+                {
+                    // Only services that can be closed and have an OrderId count as closing on
+                    // the change.
+                    if (service.Closable && service.OrderId != null)
                     {
-                        // Only services that can be closed and have an OrderId count as closing on
-                        // the change.
-                        if (service.Closable && service.OrderId != null)
-                        {
-                            _servicesId.Append(service.Id + ";");
-                            _servicesName.Append(service.Name);
-                        }
+                        _servicesId.Append(service.Id + ";");
+                        _servicesName.Append(service.Name);
                     }
-            }
+                }
 
 
 
