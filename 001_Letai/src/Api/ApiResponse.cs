@@ -24,10 +24,9 @@ namespace Letai.Api
                 {
                     return "";
                 }
-                if (this.Error.Contains("ORA-"))
+                if (this.Error.Contains("ORA-") && this.Error.Contains("<*-"))
                 {
-                    // Keeps only the text between the first "<*-" and the following "-*>". If
-                    // "<*-" is absent, indexing [1] throws IndexOutOfRangeException.
+                    // Keeps only the text between the first "<*-" and the following "-*>".
                     return this.Error.Split(new[] { "<*-" }, StringSplitOptions.None)[1].Split(new[] { "-*>" }, StringSplitOptions.None)[0];
                 }
                 else
