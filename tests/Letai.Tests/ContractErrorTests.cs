@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -7,8 +6,6 @@ namespace Letai.Tests
 {
 	public class ContractErrorTests : ContractTest
 	{
-		static string Line(string screen, string name) => screen.Split('\n').First(l => l.Contains(name));
-
 		[Fact]
 		public void TransferAmountOutsideTenToThousandOrEmptyFieldsKeepTheButtonOff()
 		{
@@ -64,6 +61,42 @@ namespace Letai.Tests
 			Assert.Contains("Заявка на смену тарифного плана уже создана", Do("tap Сменить тарифный план #3", "tap Перейти", "answer Перейти"));
 			Assert.Contains("Городской поминутный", Do("answer Хорошо"));
 			Assert.Equal("1", (string)Contract("200203")["_request"]["id"]);
+		}
+
+		[Fact]
+		public void AutoPaymentWithoutAWholeSumOrWithABlankNameIsNotSent()
+		{
+			SignIn();
+			Do("tap AutoPaymentButton", "tap AddButton", "type PaymentNameEntry Дача", "type AccountNumberEntry 100003", "type EmailEntry me@example.com",
+				"toggle AgreementSwitch");
+			var screen = Do("tap AddAutoPaymentButton");
+			Assert.Contains("Введите целое число", screen);
+			Assert.DoesNotContain("Подтверждение автоплатежа", screen);
+			Assert.EndsWith("(disabled)", Line(Do("type ScheduleSumEntry 7.5"), "AddAutoPaymentButton"));
+			Assert.DoesNotContain("(disabled)", Line(Do("type ScheduleSumEntry 700"), "AddAutoPaymentButton"));
+			Assert.EndsWith("(disabled)", Line(Do("type PaymentNameEntry "), "AddAutoPaymentButton"));
+			Do("type PaymentNameEntry Дача", "pick PaymentTypePicker По балансу лицевого счета", "type BalanceLimitEntry 100", "type BalanceSumEntry 99999999999");
+			Assert.DoesNotContain("Подтверждение автоплатежа", Do("tap AddAutoPaymentButton"));
+		}
+
+		[Fact]
+		public void AutoPaymentEditWithASumThatIsNotWholeIsNotSent()
+		{
+			SignIn();
+			Do("tap AutoPaymentButton", "tap Изменить", "type ScheduleSumEntry 4.5");
+			Assert.DoesNotContain("(disabled)", Line(Do("tap EditButton"), "EditButton"));
+			Do("pick PaymentTypePicker По балансу лицевого счета", "type BalanceSumEntry 1 000");
+			Assert.DoesNotContain("(disabled)", Line(Do("tap EditButton"), "EditButton"));
+			Assert.Equal(300, (int)State["autopayments"][0]["summa"]);
+		}
+
+		[Fact]
+		public void ServicesRefreshThatFailsKeepsTheShownServices()
+		{
+			SignIn();
+			Do("tap Управление услугами", "toggle Гудок", "answer Да");
+			Contract("200101")["abonementNumber"] = "200199";
+			Assert.Contains("Гудок", Do("answer Хорошо"));
 		}
 	}
 }

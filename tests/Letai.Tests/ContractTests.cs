@@ -13,6 +13,8 @@ namespace Letai.Tests
 			.SelectMany(a => a["abonements"].AsArray()).SelectMany(t => t["items"].AsArray()).First(c => (string)c["abonementNumber"] == id);
 
 		protected static JsonNode Service(string contract, string id) => Contract(contract)["_services"].AsArray().First(s => (string)s["serviceId"] == id);
+
+		protected static string Line(string screen, string name) => screen.Split('\n').First(l => l.Contains(name));
 	}
 
 	public class ContractTests : ContractTest
@@ -92,11 +94,13 @@ namespace Letai.Tests
 		public void BlockSimThenUnblockIt()
 		{
 			SignIn();
-			Do("tap BlockSimButton", "tap BlockButton", "answer Да");
+			Assert.DoesNotContain("(disabled)", Line(Do("tap BlockSimButton", "tap BlockButton", "answer Отмена"), "BlockButton"));
+			Do("tap BlockButton", "answer Да");
 			Assert.Contains("Заявка на блокировку сим-карты принята", Do("answer Хорошо"));
 			Assert.NotNull(Contract("200101")["_simOrder"]);
 			Assert.Equal("Приостановлен", (string)Contract("200101")["status"]);
 			Assert.Contains("Действие сим-карты приостановлено", Do("back", "tap Обновить", "tap BlockSimButton"));
+			Assert.DoesNotContain("(disabled)", Line(Do("tap BlockButton", "answer Отмена"), "BlockButton"));
 			Assert.Contains("Заявка на разблокировку сим-карты принята", Do("tap BlockButton", "answer Да"));
 			Assert.Null(Contract("200101")["_simOrder"]);
 			Assert.Equal("Активен", (string)Contract("200101")["status"]);
@@ -121,11 +125,11 @@ namespace Letai.Tests
 			var screen = Do("tap AutoPaymentButton");
 			Assert.Contains("row: Мобильный", screen);
 			Assert.Contains("row: Интернет дома", screen);
-			Do("tap AddButton", "type PaymentNameEntry Дача", "type AccountNumberEntry 100003", "type EmailEntry me@example.com",
+			Do("tap AddButton", "type PaymentNameEntry Дом & дача", "type AccountNumberEntry 100003", "type EmailEntry me@example.com",
 				"pick ScheduleDatePicker 20", "type ScheduleSumEntry 700", "toggle AgreementSwitch");
 			screen = Do("tap AddAutoPaymentButton");
 			Assert.Contains("Подтверждение автоплатежа", screen);
-			Assert.Contains("accountId: 100003 name: Дача senderId: 100001", screen);
+			Assert.Contains("accountId: 100003 name: Дом &amp; дача senderId: 100001", screen);
 			Assert.Contains("day_pay: 20 summa_order: 700", screen);
 		}
 

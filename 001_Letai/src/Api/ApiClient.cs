@@ -107,7 +107,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = Host + "/newServices2?token=" + _accessToken + "&accountid=" + accountId + "&abonId=" + contractId + "&address=" + address;
+					string url = Host + "/newServices2?token=" + _accessToken + "&accountid=" + accountId + "&abonId=" + contractId + "&address=" + Encode(address);
 
 					ServiceListInfo res = JsonConvert.DeserializeObject<ServiceListInfo>(await client.GetStringAsync(url));
 					if (res.Status)
@@ -131,7 +131,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-                    string url = Host+"/getServiceAbon?token=" + _accessToken + "&accountid=" + accountId + "&abonId=" + contractId + "&address=" + address;
+                    string url = Host+"/getServiceAbon?token=" + _accessToken + "&accountid=" + accountId + "&abonId=" + contractId + "&address=" + Encode(address);
 
 					ServiceListInfo res = JsonConvert.DeserializeObject<ServiceListInfo>(await client.GetStringAsync(url));
 		 
@@ -150,7 +150,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = Host+"/promo?token=" + _accessToken + "&accountid=" + accountId + "&address=" + address;
+					string url = Host+"/promo?token=" + _accessToken + "&accountid=" + accountId + "&address=" + Encode(address);
 
 					Service res = JsonConvert.DeserializeObject<Service>(await client.GetStringAsync(url));
 
@@ -211,7 +211,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = Host+"/serviceReccom?token="+_accessToken+"&accountid="+accountId+"&abonId="+contractId+"&address="+address;
+					string url = Host+"/serviceReccom?token="+_accessToken+"&accountid="+accountId+"&abonId="+contractId+"&address="+Encode(address);
 
 					ServiceListInfo res = JsonConvert.DeserializeObject<ServiceListInfo>(await client.GetStringAsync(url));
 					if (res.Status)
@@ -267,7 +267,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = Host+"/newtariffsForChange?token="+_accessToken+"&abonId="+contractId+"&tariffId="+tariffId+"&address="+address;
+					string url = Host+"/newtariffsForChange?token="+_accessToken+"&abonId="+contractId+"&tariffId="+tariffId+"&address="+Encode(address);
 
 					return JsonConvert.DeserializeObject<TariffList>(await client.GetStringAsync(url));
 				}
@@ -620,7 +620,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = string.Format( "{0}/getDetail?token={1}&abonId={2}&typeId={3}&email={4}&period={5}&typefile={6}&isMobile={7}", Host, _accessToken, contractId, typeId, email, period, formatType, isMobile.ToString().ToLower() ); 
+					string url = string.Format( "{0}/getDetail?token={1}&abonId={2}&typeId={3}&email={4}&period={5}&typefile={6}&isMobile={7}", Host, _accessToken, contractId, typeId, Encode(email), period, formatType, isMobile.ToString().ToLower() ); 
 
 					if ( isMobile )
 					{
@@ -764,7 +764,7 @@ namespace Letai.Api
 
 				string switchStr;
 				switchStr=string.Format("switch=edit&accountId={0}&name={1}&prv={2}&type_id={3}&email={4}&date_on={5}",
-					pay.AccountId,pay.NameOfPayment,pay.WhatPayForId,pay.PaymentTypeId,pay.Email,pay.DayOfPaymentBeginning)+tmpStr;
+					Encode(pay.AccountId),Encode(pay.NameOfPayment),pay.WhatPayForId,pay.PaymentTypeId,Encode(pay.Email),pay.DayOfPaymentBeginning)+tmpStr;
 
 				switch(action){
 				case 2:
@@ -843,7 +843,7 @@ namespace Letai.Api
 			{
 				using (var client = new HttpClient())
 				{
-					string url = Host+"/LoyRegisterController?token="+_accessToken+"&mobilephone="+mobilePhone+"&email="+email;
+					string url = Host+"/LoyRegisterController?token="+_accessToken+"&mobilephone="+mobilePhone+"&email="+Encode(email);
 
 					return JsonConvert.DeserializeObject<ApiResponse>(await client.GetStringAsync(url));
 				}
@@ -1048,8 +1048,8 @@ namespace Letai.Api
 							? string.Format(
 								Host+
 								"/regMegogo?abonId={0}&email={1}&servicetype={2}&flag={3}&token={4}",
-								contractId, email, action, discount, _accessToken)
-							: Host + "/regMegogo?abonId=" + contractId + "&email=" + email + "&servicetype=" + action + "&token=" + _accessToken;
+								contractId, Encode(email), action, discount, _accessToken)
+							: Host + "/regMegogo?abonId=" + contractId + "&email=" + Encode(email) + "&servicetype=" + action + "&token=" + _accessToken;
 						
 					}
 					return JsonConvert.DeserializeObject<ApiResponse>(await client.GetStringAsync(url));

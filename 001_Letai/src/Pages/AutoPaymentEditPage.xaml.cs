@@ -133,9 +133,15 @@ namespace Letai.Pages
                 case 0:
                     item.PaymentTypeId = 1;
 
-                    // Convert.ToInt32 throws on text that isn't an integer. The Unfocused checks
-                    // only show a label and do not block this call.
-                    item.PaymentSum = Convert.ToInt32(ScheduleSumEntry.Text);
+                    // Text that isn't a whole number shows the error label and sends nothing.
+                    int scheduleSum;
+                    if (!int.TryParse(ScheduleSumEntry.Text, out scheduleSum))
+                    {
+                        ScheduleIntErrorLabel.IsVisible = true;
+                        EditButton.IsEnabled = true;
+                        return;
+                    }
+                    item.PaymentSum = scheduleSum;
 
                     item.DayOfPayment = ScheduleDatePicker.SelectedItem.ToString();
                     break;
@@ -143,7 +149,14 @@ namespace Letai.Pages
                 case 1:
                     item.PaymentTypeId = 2;
 
-                    item.PaymentSum = Convert.ToInt32(BalanceSumEntry.Text);
+                    int balanceSum;
+                    if (!int.TryParse(BalanceSumEntry.Text, out balanceSum))
+                    {
+                        BalanceIntErrorLabel.IsVisible = true;
+                        EditButton.IsEnabled = true;
+                        return;
+                    }
+                    item.PaymentSum = balanceSum;
 
                     item.Porog = BalanceLimitEntry.Text;
                     break;
@@ -289,9 +302,9 @@ namespace Letai.Pages
                 return;
             }
 
-            // Unlike the sum fields, the threshold accepts leading minus signs, so a negative
+            // Unlike the sum fields, the threshold accepts a leading minus sign, so a negative
             // balance limit passes the check. For example, "-100" matches.
-            var regex = new Regex(@"^-*[0-9]+$");
+            var regex = new Regex(@"^-?[0-9]+$");
             LimitIntErrorLabel.IsVisible = !regex.IsMatch(BalanceLimitEntry.Text.Trim());
         }
 

@@ -97,8 +97,8 @@ namespace Letai.Pages
 
                     await Application.Current.MainPage.DisplayAlert("",
                         "Произошла ошибка при попытке блокировки сим-карты!", Messages.Ok);
-                    BlockButton.IsEnabled = true;
                 }
+                BlockButton.IsEnabled = true;
             }
             else
             {
@@ -126,8 +126,8 @@ namespace Letai.Pages
                     // Reached both when unblocking is not allowed and when the unblock call fails.
                     await Application.Current.MainPage.DisplayAlert("",
                         "Произошла ошибка при разблокировке сим-карты. Пожалуйста, обратитесь в офис продаж", Messages.Ok);
-                    BlockButton.IsEnabled = true;
                 }
+                BlockButton.IsEnabled = true;
             }
         }
     }

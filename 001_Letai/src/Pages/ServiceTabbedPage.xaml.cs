@@ -40,10 +40,10 @@ namespace Letai.Pages
 
             LoadingView.IsVisible = false;
 
-            // The placeholder is added without clearing Children first, so any tabs from an
-            // earlier binding stay next to it.
+            // The placeholder replaces the loading tab and any tabs from an earlier binding.
             if (contract.ServiceCollection == null)
             {
+                Children.Clear();
                 Children.Add(new ContentPage
                 {
                     Content = new Label
@@ -131,7 +131,7 @@ namespace Letai.Pages
         }
         /// <summary>
         /// Always fetches services again, ignoring any cached collection, then rebuilds every tab;
-        /// a null result from the API is passed straight into GetServicesList.
+        /// a null result from the API keeps the tabs shown.
         /// </summary>
         public async void UpdateServices()
         {
@@ -145,6 +145,8 @@ namespace Letai.Pages
 
          
             LoadingView.IsVisible = false;
+            if (contract.ServiceCollection == null)
+                return;
 
             Children.Clear();
 

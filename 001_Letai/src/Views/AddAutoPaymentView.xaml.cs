@@ -101,8 +101,8 @@ namespace Letai.Views
             {
                 typeId = 3;
             }
-            // Trim and the integer conversions below run without a guard. IsButtonEnabled keeps
-            // the button disabled until the three trimmed fields are non-null.
+            // Trim runs without a guard. IsButtonEnabled keeps the button disabled until the three
+            // fields hold more than blanks.
             var payment = new AutoPaymentTemplate
             {
                 AccountId = AccountNumberEntry.Text.Trim(),
@@ -117,14 +117,26 @@ namespace Letai.Views
             if (PaymentTypePicker.SelectedIndex == 0)
             {
                 payment.DayOfPayment = ScheduleDatePicker.SelectedItem.ToString();
-                // Convert.ToInt32 returns 0 for null and throws FormatException for non-numeric
-                // text.
-                payment.PaymentSum = Convert.ToInt32(ScheduleSumEntry.Text);
+                // An empty sum or one that isn't a whole number shows the error and keeps the
+                // button off until it is corrected.
+                int scheduleSum;
+                if (!int.TryParse(ScheduleSumEntry.Text, out scheduleSum))
+                {
+                    ScheduleIntErrorLabel.IsVisible = true;
+                    return;
+                }
+                payment.PaymentSum = scheduleSum;
             }
             if (PaymentTypePicker.SelectedIndex == 1)
             {
                 payment.Porog = BalanceLimitEntry.Text;
-                payment.PaymentSum = Convert.ToInt32(BalanceSumEntry.Text);
+                int balanceSum;
+                if (!int.TryParse(BalanceSumEntry.Text, out balanceSum))
+                {
+                    BalanceIntErrorLabel.IsVisible = true;
+                    return;
+                }
+                payment.PaymentSum = balanceSum;
             }
             // The button is enabled again before navigation, so it is usable when the user
             // returns.
@@ -151,8 +163,8 @@ namespace Letai.Views
                     parameters = string.Format("&porog={0}&summa_order={1}", pay.Porog, pay.PaymentSum);
                     break;
             }
-            // The values are inserted as they are, without URL encoding.
-            return String.Format("{0}/createAutopayment?token={1}&accountId={2}&name={3}&senderId={4}&prv={5}&type_id={6}&email={7}&summa=10&date_on={8}", uri, AccessToken, pay.AccountId, pay.NameOfPayment, pay.SenderAccountId, pay.WhatPayForId, pay.PaymentTypeId, pay.Email, pay.DayOfPaymentBeginning) + parameters;
+            // The typed values are URL-encoded.
+            return String.Format("{0}/createAutopayment?token={1}&accountId={2}&name={3}&senderId={4}&prv={5}&type_id={6}&email={7}&summa=10&date_on={8}", uri, AccessToken, Uri.EscapeDataString(pay.AccountId), Uri.EscapeDataString(pay.NameOfPayment), pay.SenderAccountId, pay.WhatPayForId, pay.PaymentTypeId, Uri.EscapeDataString(pay.Email), pay.DayOfPaymentBeginning) + parameters;
         }
 
         /// <summary>
@@ -161,7 +173,7 @@ namespace Letai.Views
         /// </summary>
         private void IsButtonEnabled()
         {
-            AddAutoPaymentButton.IsEnabled = PaymentNameEntry.Text != null && EmailEntry.Text != null && AccountNumberEntry.Text != null && AgreementSwitch.IsToggled && !ScheduleIntErrorLabel.IsVisible && !BalanceIntErrorLabel.IsVisible && !LimitIntErrorLabel.IsVisible;
+            AddAutoPaymentButton.IsEnabled = !string.IsNullOrWhiteSpace(PaymentNameEntry.Text) && !string.IsNullOrWhiteSpace(EmailEntry.Text) && !string.IsNullOrWhiteSpace(AccountNumberEntry.Text) && AgreementSwitch.IsToggled && !ScheduleIntErrorLabel.IsVisible && !BalanceIntErrorLabel.IsVisible && !LimitIntErrorLabel.IsVisible;
         }
 
         private void AgreementSwitch_OnToggled(object sender, ToggledEventArgs e)
@@ -203,6 +215,7 @@ namespace Letai.Views
                 var regex = new Regex("^[0-9]+$");
                 ScheduleIntErrorLabel.IsVisible = !regex.IsMatch(ScheduleSumEntry.Text.Trim());
             }
+            IsButtonEnabled();
         }
 
         private void BalanceSumEntry_OnFocused(object sender, FocusEventArgs e)
@@ -222,6 +235,7 @@ namespace Letai.Views
                 var regex = new Regex("^[0-9]+$");
                 BalanceIntErrorLabel.IsVisible = !regex.IsMatch(BalanceSumEntry.Text.Trim());
             }
+            IsButtonEnabled();
         }
 
         private void BalanceLimitEntry_OnFocused(object sender, FocusEventArgs e)
@@ -238,11 +252,12 @@ namespace Letai.Views
             }
             else
             {
-                // Any number of leading minus signs passes, so "-100" and "--100" both validate.
+                // One leading minus sign passes, so "-100" validates and "--100" does not.
                 // The limit is sent as text and is never converted to an integer.
-                var regex = new Regex("^-*[0-9]+$");
+                var regex = new Regex("^-?[0-9]+$");
                 LimitIntErrorLabel.IsVisible = !regex.IsMatch(BalanceLimitEntry.Text.Trim());
             }
+            IsButtonEnabled();
         }
 
         private void PaymentNameEntry_OnFocused(object sender, FocusEventArgs e)
