@@ -15,12 +15,13 @@ namespace Letai
 
 		public App()
 		{
-			// Navigation is read from MainPage, so it is set only after MainPage is built and
-			// stays null if construction throws.
+			// Navigation is read from MainPage, so it is set only after MainPage is built; an
+			// error building it is passed on to the caller.
 			try {
 				MainPage = new MainPage ();
 				Navigation = MainPage.Navigation;
 			} catch (Exception) {
+				throw;
 			}
 		}
 

@@ -64,11 +64,22 @@ namespace Letai.Tests
 		[Fact]
 		public void MobileScreenShowsMinutesSmsAndTraffic()
 		{
+			var balance = State["accounts"][0]["abonements"][0]["items"][0]["_balance"].AsObject();
+			var quotaText = balance["quotatrafic"];
+			balance.Remove("quotatrafic");
+			balance["quotatrafic"] = quotaText;
 			var screen = SignIn();
 			Assert.Contains("Мобильная связь 120 мин из 300", screen);
 			Assert.Contains("Смс 20 SMS из 100", screen);
 			Assert.Contains("Мобильный интернет 2560 МБ из 15360 до 31.03.2024", screen);
 			Assert.Contains("Пакет интернета на месяц: 15360 Мб", screen);
+		}
+
+		[Fact]
+		public void ClientWithoutAccountsGetsTheServiceNotice()
+		{
+			State["subscribers"][0]["accounts"] = new System.Text.Json.Nodes.JsonArray();
+			Assert.Contains("Сервис временно недоступен", SignIn());
 		}
 
 		[Fact]

@@ -164,10 +164,10 @@ namespace Letai.Pages
                 }
             }
 
-            // This is the second login attempt. It runs when the saved credentials are missing or
-            // failed, and network sign-in was skipped or failed. With empty values it still calls
-            // the API, and a failure falls through to the login form.
-            if (await AuthByLogin(login, password))
+            // This is the second login attempt. It runs when no credentials are saved, so the first
+            // was skipped, and network sign-in was skipped or failed. With empty values it still
+            // calls the API, and a failure falls through to the login form.
+            if ((string.IsNullOrEmpty(Settings.Login) || string.IsNullOrEmpty(Settings.Password)) && await AuthByLogin(login, password))
                 return;
             Authorization();
         }
@@ -250,10 +250,9 @@ namespace Letai.Pages
             Menu[Menu.Count - 1].IsVisible = true;
             Client = await ApiClient.GetClient();
 
-            if (Client != null && Client.Status)
+            // A client without accounts gets the same notice as a failed request.
+            if (Client != null && Client.Status && Client.AccountsList?.Count > 0)
             {
-                // First() throws when the client has no accounts. The exception escapes into
-                // GetClient's async void chain.
                 var accountMain = Client.AccountsList.First();
                 string phoneNumber = null;
 

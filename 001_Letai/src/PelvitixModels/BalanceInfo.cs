@@ -202,9 +202,8 @@ namespace Letai.PelvitixModels
             set
             {
                 _quote = value;
-                // QuoteInfo takes QuoteText as it is at this moment, and the QuoteText setter
-                // never rebuilds it. With {"quotatrafic":"X","quotamb":500}, Title is "X" and
-                // Value is 500. With the keys reversed, Title is whatever QuoteText held before.
+                // QuoteInfo takes QuoteText as it is at this moment; the QuoteText setter rebuilds
+                // it, so the keys may come in either order.
                 QuoteInfo = new QuoteInfo{Title = QuoteText, Value = Quote};
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Quote"));
             }
@@ -217,6 +216,8 @@ namespace Letai.PelvitixModels
             set
             {
                 _quoteText = value;
+                if (QuoteInfo != null)
+                    QuoteInfo = new QuoteInfo{Title = QuoteText, Value = Quote};
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("QuoteText"));
             }
         }
