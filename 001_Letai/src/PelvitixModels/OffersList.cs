@@ -25,7 +25,7 @@ namespace Letai.PelvitixModels
                 _offerList = value;
                 if (value.Count > 0)
                 {
-                    CurrentOffer = value[_selectedIndex];
+                    CurrentOffer = value[_selectedIndex % value.Count];
                 }
             }
         }
@@ -44,13 +44,14 @@ namespace Letai.PelvitixModels
         private async void NextOffer()
         {
             _selectedIndex++;
-            // Wraps to the start: with 3 offers the index runs 1, 2, 0, 1.
-            if (_selectedIndex == OfferList.Count)
+            // Wraps to the start: with 3 offers the index runs 1, 2, 0, 1. Another list may have
+            // moved the shared index further, so it is also taken modulo the count.
+            if (_selectedIndex >= OfferList.Count)
             {
                 _selectedIndex = 0;
             }
             await Task.Delay(5000);
-            CurrentOffer = OfferList[_selectedIndex];
+            CurrentOffer = OfferList[_selectedIndex % OfferList.Count];
         }
         public event PropertyChangedEventHandler PropertyChanged;
     }

@@ -357,12 +357,12 @@ namespace Letai.PelvitixModels
         }
 
         /// <summary>
-        /// The argument is ignored. Ordered services compare as smaller, so a sort puts them first;
-        /// this method sets no order among services with the same IsToggled.
+        /// Ordered services compare as smaller, so a sort puts them first; services with the same
+        /// IsToggled compare as equal.
         /// </summary>
         public int CompareTo(object obj)
         {
-            return IsToggled ? -1 : 1;
+            return ((Service)obj).IsToggled.CompareTo(IsToggled);
         }
 
         [JsonProperty("closable")]
