@@ -156,10 +156,10 @@ namespace Letai.Pages
                 return;
             }
 
+            // A new binding replaces the contracts of the previous one.
+            _contractList.Clear();
             if (account.Client.AccountsList != null)
             {
-                // Contracts are appended on every binding change without clearing, so rebinding an
-                // account duplicates them.
                 foreach (var accounts in account.Client.AccountsList)
                 {
                     foreach (var contractTypes in accounts.ContractTypesList)

@@ -36,10 +36,10 @@ namespace Letai.Pages
 
             LoadingView.IsVisible = false;
 
-            // The placeholder page is added next to the existing tabs, not in place of them, so
-            // the loading tab remains alongside it.
+            // The placeholder page replaces the loading tab and any earlier tabs.
             if (!productList.Status || productList.ProductList.Count == 0)
             {
+                Children.Clear();
                 Children.Add(new ContentPage
                 {
                     Content = new Label

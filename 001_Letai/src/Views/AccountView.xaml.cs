@@ -19,6 +19,12 @@ namespace Letai.Views
             if (account == null)
                 return;
 
+            // A new binding replaces the contract views of the previous one; TariffNameLayout keeps
+            // its first two children, the bundle's name and price.
+            ContentLayout.Children.Clear();
+            while (TariffNameLayout.Children.Count > 2)
+                TariffNameLayout.Children.RemoveAt(2);
+
             // The promo panel is only ever shown here, never hidden.
             if (account.Promo.Id != null)
             {
