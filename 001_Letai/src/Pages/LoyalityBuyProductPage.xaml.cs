@@ -150,11 +150,11 @@ namespace Letai.Pages
 
             foreach (var contract in loyalityProduct.ContractList)
             {
-                // Matches by substring, so the first contract whose tariff and account id both
-                // appear in the picked text wins; if none match, an empty contract id is sent.
+                // Matches the picked text as AddPicker builds it, so the first contract with that
+                // account id, tariff (and phone) wins; if none match, an empty contract id is sent.
                 if (contract.Tariff != null
-                    && ContractPicker.SelectedItem.ToString().Contains(contract.Tariff)
-                    && ContractPicker.SelectedItem.ToString().Contains(contract.AccountId))
+                    && (ContractPicker.SelectedItem.ToString() == $"{contract.AccountId} - {contract.Tariff}"
+                        || ContractPicker.SelectedItem.ToString() == $"{contract.AccountId} - {contract.Tariff} ({contract.Phone})"))
                 {
                     contractId = contract.Id;
                     break;

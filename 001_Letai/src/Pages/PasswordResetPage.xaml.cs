@@ -55,7 +55,7 @@ namespace Letai.Pages {
 		
 		//Отправка восстановления через e-mail
 		private async void RestoreButton_OnClicked(object sender, EventArgs e) {
-			if (string.IsNullOrEmpty(EmailEntry.Text)) {
+			if (string.IsNullOrEmpty(EmailEntry.Text) || EmailEntry.Text == Messages.EmailIn) {
 				await DisplayAlert("", "Введите email", Messages.Ok);
 				return;
 			}

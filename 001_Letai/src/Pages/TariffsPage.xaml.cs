@@ -49,7 +49,7 @@ namespace Letai.Pages
                     if (service.Closable && service.OrderId != null)
                     {
                         _servicesId.Append(service.Id + ";");
-                        _servicesName.Append(service.Name);
+                        _servicesName.Append(_servicesName.Length > 0 ? "\n" + service.Name : service.Name);
                     }
                 }
 
@@ -85,7 +85,7 @@ namespace Letai.Pages
                     if (service.Closable && service.OrderId != null)
                     {
                         _servicesId.Append(service.Id + ";");
-                        _servicesName.Append(service.Name);
+                        _servicesName.Append(_servicesName.Length > 0 ? "\n" + service.Name : service.Name);
                     }
                 }
             Tariff.SourseColor = contract.Type == Messages.Mobile ? Colors.OrangeColor : Colors.BlueColor;

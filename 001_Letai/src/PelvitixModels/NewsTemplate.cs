@@ -40,12 +40,11 @@ namespace Letai.PelvitixModels
                     // Input must match "dd.MM.yyyy HH:mm:ff", and the stored text keeps only day
                     // to minute. Any mismatch, null included, is swallowed and leaves the previous
                     // value with no notification.
-                    _date = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm:ff", CultureInfo.CurrentCulture).ToString("dd.MM.yyyy HH:mm");
+                    _date = DateTime.ParseExact(value, "dd.MM.yyyy HH:mm:ff", CultureInfo.InvariantCulture).ToString("dd.MM.yyyy HH:mm");
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Date)));
-                    // Re-parses the shortened text with the current culture, so DateOrder has
-                    // minute precision. If this throws, Date has already changed but DateOrder
-                    // keeps its old value.
-                    DateOrder = DateTime.Parse(Date);
+                    // Re-parses the shortened text day first, whatever the device culture, so
+                    // DateOrder has minute precision.
+                    DateOrder = DateTime.ParseExact(Date, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
                 }
                 catch
                 {

@@ -42,14 +42,11 @@ namespace Letai.Views {
             if (contract == null) return;
 
             // SIM blocking and its separator apply only to mobile contracts.
-            if (contract.Type != Messages.Mobile) {
-                BlockSimLayout.IsVisible = false;
-                WHEREisSEPARATOR.IsVisible = false;
-            }
+            BlockSimLayout.IsVisible = contract.Type == Messages.Mobile;
+            WHEREisSEPARATOR.IsVisible = contract.Type == Messages.Mobile;
 
             // Visibility is recomputed on each context change, so switching to a non-internet
-            // contract hides speed restoration again; SIM blocking stays hidden once hidden, since
-            // nothing sets it back to visible.
+            // contract hides speed restoration again.
             SpdRecoveryLayout.IsVisible = false;
             SpdRecoveryLayout.IsVisible = contract.Type == Messages.InternetType;
             TransferMoneyButton.IsVisible = contract.Type == Messages.Mobile;
