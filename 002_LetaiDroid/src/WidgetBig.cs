@@ -171,7 +171,7 @@ namespace Letai.Droid
                                     // The per-widget setting, keyed by the widget id as a string,
                                     // holds a phone number for mobile accounts or an account id
                                     // otherwise. Without a saved value nothing matches and the
-                                    // view is left as it was.
+                                    // sign-in message is shown.
                                     string savedPhone = CrossSettings.Current.GetValueOrDefault(widgetId.ToString(), null);
                                     if (savedPhone != null && savedPhone == contractCollection.Phone)
                                     {
@@ -203,6 +203,11 @@ namespace Letai.Droid
                             }
                         }
                     }
+
+                    // No account matches this widget's saved choice: the shared views still hold
+                    // another widget's line, so the sign-in message is shown instead.
+                    SetVisibiltyDown(widgetView);
+                    widgetView.SetTextViewText(Resource.Id.widgetStatusMessageTextView, Constants.LogInErrorBig);
                 }
                 else
                 {

@@ -118,7 +118,7 @@ namespace Letai.Droid
                 }
 
                 // When the extra is missing this is 0. LogIn then runs for id 0, which matches no
-                // saved binding, and only the clock changes.
+                // saved binding, and draws the sign-in message.
                 var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
                 await LogIn(widgetView, savedWidgetId);
 
@@ -177,7 +177,7 @@ namespace Letai.Droid
 
         // Looks up the line bound to widgetId in settings. For mobile accounts the stored value is
         // a phone number; for other accounts it is an account id. The first match wins. If nothing
-        // matches, the view is left as the caller set it.
+        // matches, the sign-in message is shown.
         async Task GetClientInfo(RemoteViews widgetView, int widgetId)
         {
             try
@@ -237,6 +237,11 @@ namespace Letai.Droid
                             }
                         }
                     }
+
+                    // No account matches this widget's saved choice: the shared views still hold
+                    // another widget's line, so the sign-in message is shown instead.
+                    SetVisibiltyDown(widgetView);
+                    widgetView.SetTextViewText(Resource.Id.TextViewMessageContent, Constants.LogInErrorBig);
                 }
                 else
                 {

@@ -159,8 +159,7 @@ namespace Letai.Droid
         }
 
         // Finds the account bound to widgetId: a phone number for mobile accounts, an account id
-        // otherwise. The first match returns. With no match, the view keeps whatever state the
-        // caller set.
+        // otherwise. The first match returns. With no match, the sign-in message is shown.
         async Task GetClientInfo(RemoteViews widgetView, int widgetId)
         {
             try
@@ -203,6 +202,11 @@ namespace Letai.Droid
                             }
                         }
                     }
+
+                    // No account matches this widget's saved choice: the shared views still hold
+                    // another widget's line, so the sign-in message is shown instead.
+                    SetVisibiltyDown(widgetView);
+                    widgetView.SetTextViewText(Resource.Id.TextViewMessageContent, Constants.LogInErrorSmall);
                 }
                 else
                 {

@@ -160,7 +160,7 @@ namespace Letai.Droid
         }
 
         // Matches the saved value for widgetId against the mobile phone numbers or non-mobile
-        // account ids. The first match wins. With no match, nothing is drawn.
+        // account ids. The first match wins. With no match, the sign-in message is shown.
         async Task GetClientInfo(RemoteViews widgetView, int widgetId)
         {
             try
@@ -203,6 +203,11 @@ namespace Letai.Droid
                             }
                         }
                     }
+
+                    // No account matches this widget's saved choice: the shared views still hold
+                    // another widget's line, so the sign-in message is shown instead.
+                    SetVisibiltyDown(widgetView);
+                    widgetView.SetTextViewText(Resource.Id.TextViewMessageContent, Constants.LogInErrorSmall);
                 }
                 else
                 {

@@ -31,6 +31,23 @@ namespace Letai.Tests
 			Assert.Contains(shown, Newest(Do("pick spinnerAccounts 100002", "tap okButton")));
 		}
 
+		[Theory]
+		[InlineData("small")]
+		[InlineData("big")]
+		[InlineData("small-transparent")]
+		[InlineData("big-transparent")]
+		public void WidgetWhoseAccountIsGoneShowsNoOtherWidgetsBalance(string kind)
+		{
+			SignIn();
+			var first = AddWidget(kind, "100002").Split(' ')[1];
+			var second = AddWidget(kind, "100003").Split(' ')[1];
+			State["subscribers"][0]["accounts"].AsArray().RemoveAt(2);
+			var shown = Newest(Do("widget refresh"));
+			Do("widget remove " + first, "widget remove " + second); // later tests place widgets of their own
+			Assert.DoesNotContain("1250,00", shown);
+			Assert.Contains("Авторизуйтесь", shown);
+		}
+
 		[Fact]
 		public void WidgetRefreshShowsTheNewBalance()
 		{
