@@ -81,6 +81,20 @@ namespace Letai.Tests
 		}
 
 		[Fact]
+		public void SpeedTestWithItsFtpServerDownPostsNoFtpRate()
+		{
+			StopFtp();
+			Environment.SetEnvironmentVariable("LETAI_NETWORK_TYPE", "MOBILE");
+			SignIn();
+			for (var i = 0; i < 50 && State["speedResults"].AsArray().Count == 0; i++)
+				Do("wait 0.2");
+			var result = Assert.Single(State["speedResults"].AsArray());
+			Assert.NotEqual(-1, (double)result["downloadHttp"]);
+			Assert.Equal(-1, (double)result["downloadFttp"]);
+			Assert.Equal(-1, (double)result["uploadFtp"]);
+		}
+
+		[Fact]
 		public void SignInRegistersThePushToken()
 		{
 			SignIn();

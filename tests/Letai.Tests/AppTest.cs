@@ -51,6 +51,14 @@ namespace Letai.Tests
 		/// <summary>What the portal stand-in holds now.</summary>
 		protected static JsonObject State => _portal.State;
 
+		/// <summary>Starts the portal stand-in again with its FTP stand-in off the app's FTP port, as when
+		/// the speed test's FTP server is down.</summary>
+		protected static void StopFtp()
+		{
+			_portal.Stop();
+			_portal = Portal.Start(PortalPort, 0);
+		}
+
 		/// <summary>Starts the app as the launcher does; by default without the network sign-in.</summary>
 		protected static string Start(bool networkSignIn = false)
 		{

@@ -24,8 +24,8 @@ namespace Letai.Droid.Activities {
     public class SpeedTestActivity : AppCompatActivity, ISpeedTest {
 
         /// <summary>
-        /// Last computed rate in megabits per second, shared by all transfer stages; -1 until a
-        /// progress event arrives.
+        /// Last computed rate in megabits per second, shared by all transfer stages; each stage
+        /// sets it to -1 until a progress event arrives.
         /// </summary>
         private double _temp = -1;
         private static readonly string TestUrl = Environment.GetEnvironmentVariable("LETAI_SPEED_PING_HOST") ?? "speedtest.tele2.net";
@@ -91,6 +91,7 @@ namespace Letai.Droid.Activities {
             try {
                 // Tells the shared completion handler which model field receives _temp.
                 _isHttp = true;
+                _temp = -1;
                 _stopwatch = new Stopwatch();
                 using( _webClient = new WebClient()){
                     _webClient.DownloadDataCompleted += OnDownloadDataCompleted;
@@ -152,6 +153,7 @@ namespace Letai.Droid.Activities {
         public async Task DownloadFtp() {
             try {
                 _isHttp = false;
+                _temp = -1;
                 _stopwatch = new Stopwatch();
                 using (_webClient = new WebClient()) {
                     _webClient.DownloadDataCompleted += OnDownloadDataCompleted;
@@ -184,6 +186,7 @@ namespace Letai.Droid.Activities {
         /// </summary>
         public async Task UploadFtp() {
             try {
+                _temp = -1;
                 _stopwatch = new Stopwatch();
                 using (_webClient = new WebClient()) {
                     _webClient.UploadDataCompleted += OnUploadDataCompleted;
@@ -262,12 +265,12 @@ namespace Letai.Droid.Activities {
         }
 
         /// <summary>
-        /// An error-free reply sets the round-trip time in milliseconds even if the reply status is
-        /// not success.
+        /// Only a successful reply sets the round-trip time in milliseconds; a timeout or an
+        /// unreachable host fails the attempt like an error.
         /// </summary>
         private void OnPingCompleted(object sender, PingCompletedEventArgs args) {
             try {
-                if (args.Error == null) {
+                if (args.Error == null && args.Reply.Status == IPStatus.Success) {
                     _speedInfoModel.Ping = args.Reply.RoundtripTime;
                     _taskCompletion.SetResult(true);
                 }
