@@ -70,6 +70,9 @@ namespace Letai.Droid
 
             if (intent.Action.Equals(Constants.AppUpdate))
             {
+                // The network calls below end after OnReceive returns; the pending result keeps the
+                // broadcast, and so the process, alive until the widgets are drawn.
+                PendingResult pendingResult = GoAsync();
                 ComponentName thisWidget = new ComponentName(context, Class.FromType(typeof(WidgetBig)).Name);
                 int[] appWidgetIds = AppWidgetManager.GetInstance(context).GetAppWidgetIds(thisWidget);
                 // Before any network call, every instance of this provider gets a placeholder
@@ -101,6 +104,7 @@ namespace Letai.Droid
                 PendingIntent install = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
                 widgetView.SetOnClickPendingIntent(Resource.Id.widget_update_icon, install);
                 manger.UpdateAppWidget(savedWidgetId, widgetView);
+                pendingResult.Finish();
             }
         }
 

@@ -80,6 +80,9 @@ namespace Letai.Droid
 
             if (intent.Action.Equals(Constants.AppUpdate))
             {
+                // The network calls below end after OnReceive returns; the pending result keeps the
+                // broadcast, and so the process, alive until the widgets are drawn.
+                var pendingResult = GoAsync();
                 // Both ComponentName values here point at this same provider class.
                 ComponentName componentName = new ComponentName(context, Class.FromType(typeof(WidgetBigTransparent)).Name);
                 var appWidgetManager = AppWidgetManager.GetInstance(context);
@@ -126,6 +129,7 @@ namespace Letai.Droid
                 widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
 
                 manger.UpdateAppWidget(savedWidgetId, widgetView);
+                pendingResult.Finish();
             }
         }
 

@@ -72,6 +72,9 @@ namespace Letai.Droid
 
             if (intent.Action.Equals(Constants.AppUpdate))
             {
+                // The network calls below end after OnReceive returns; the pending result keeps the
+                // broadcast, and so the process, alive until the widgets are drawn.
+                var pendingResult = GoAsync();
                 ComponentName componentName = new ComponentName(context, Class.FromType(typeof(WidgetSmallTransparent)).Name);
                 var appWidgetManager = AppWidgetManager.GetInstance(context);
                 int[] appWidgetIds = appWidgetManager.GetAppWidgetIds(componentName);
@@ -112,6 +115,7 @@ namespace Letai.Droid
                 widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
 
                 manger.UpdateAppWidget(savedWidgetId, widgetView);
+                pendingResult.Finish();
             }
         }
 

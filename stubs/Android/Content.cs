@@ -50,6 +50,15 @@ namespace Android.Content
     public abstract class BroadcastReceiver
     {
         public abstract void OnReceive(Context context, Intent intent);
+
+        // Holds the broadcast open past OnReceive until Finish. Here no process is ended when a
+        // broadcast is done, so there is nothing more to hold.
+        public PendingResult GoAsync() => new PendingResult();
+
+        public sealed class PendingResult
+        {
+            public void Finish() { }
+        }
     }
 
     public class ComponentName
