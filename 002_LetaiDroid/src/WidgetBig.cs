@@ -98,12 +98,16 @@ namespace Letai.Droid
                     manger.UpdateAppWidget(widgetId, widgetView);
                 }
 
-                // GetIntExtra gives 0 when the extra is absent or not a single int.
+                // GetIntExtra gives 0 when the extra is absent or not a single int. Only the configure
+                // screen sends a single id; 0 is no widget, so it gets no extra sign-in or update.
                 int savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
-                await LogIn(widgetView, savedWidgetId);
-                PendingIntent install = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                widgetView.SetOnClickPendingIntent(Resource.Id.widget_update_icon, install);
-                manger.UpdateAppWidget(savedWidgetId, widgetView);
+                if (savedWidgetId != 0)
+                {
+                    await LogIn(widgetView, savedWidgetId);
+                    PendingIntent install = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.widget_update_icon, install);
+                    manger.UpdateAppWidget(savedWidgetId, widgetView);
+                }
                 pendingResult.Finish();
             }
         }

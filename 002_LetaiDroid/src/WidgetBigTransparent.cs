@@ -120,15 +120,18 @@ namespace Letai.Droid
                     manger.UpdateAppWidget(widgetId, widgetView);
                 }
 
-                // When the extra is missing this is 0. LogIn then runs for id 0, which matches no
-                // saved binding, and draws the sign-in message.
+                // When the extra is missing this is 0. Only the configure screen sends a single id;
+                // 0 is no widget, so it gets no extra sign-in or update.
                 var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
-                await LogIn(widgetView, savedWidgetId);
+                if (savedWidgetId != 0)
+                {
+                    await LogIn(widgetView, savedWidgetId);
 
-                PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
+                    PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
 
-                manger.UpdateAppWidget(savedWidgetId, widgetView);
+                    manger.UpdateAppWidget(savedWidgetId, widgetView);
+                }
                 pendingResult.Finish();
             }
         }

@@ -106,14 +106,18 @@ namespace Letai.Droid
                     manger.UpdateAppWidget(widgetId, widgetView);
                 }
 
-                // Without the extra this is 0, which matches no saved binding.
+                // Without the extra this is 0, which is no widget, so it gets no extra sign-in or
+                // update. Only the configure screen sends a single id.
                 var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
-                await LogIn(widgetView, savedWidgetId);
+                if (savedWidgetId != 0)
+                {
+                    await LogIn(widgetView, savedWidgetId);
 
-                PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
+                    PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
 
-                manger.UpdateAppWidget(savedWidgetId, widgetView);
+                    manger.UpdateAppWidget(savedWidgetId, widgetView);
+                }
                 pendingResult.Finish();
             }
         }

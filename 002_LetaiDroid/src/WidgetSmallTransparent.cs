@@ -107,14 +107,18 @@ namespace Letai.Droid
                     manger.UpdateAppWidget(widgetId, widgetView);
                 }
 
-                // Defaults to 0 when absent. Id 0 has no saved binding.
+                // Defaults to 0 when absent. Id 0 is no widget, so it gets no extra sign-in or
+                // update. Only the configure screen sends a single id.
                 var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
-                await LogIn(widgetView, savedWidgetId);
+                if (savedWidgetId != 0)
+                {
+                    await LogIn(widgetView, savedWidgetId);
 
-                PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
+                    PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
 
-                manger.UpdateAppWidget(savedWidgetId, widgetView);
+                    manger.UpdateAppWidget(savedWidgetId, widgetView);
+                }
                 pendingResult.Finish();
             }
         }
