@@ -1,5 +1,5 @@
 // Stand-in for the Android OS (Android.App): the app's context, activities started and finished as
-// Android would, services, pending intents and the notification manager. Only what 002_LetaiDroid
+// Android would, services, pending intents and the notification manager. Only what LetaiDroid
 // calls, in the real namespaces. Hosts (the phone, the tests) use these members on top:
 //   Android.App.Application.Context            the app's Context (static)
 //   Android.App.Activity.Started               static IReadOnlyList<Activity>: started, not finished, in order; last = foreground
