@@ -53,7 +53,7 @@ namespace Letai.Api
 				{ 
 					string url = Host+"/newclientinfo?token="+_accessToken;
 					 
-					return JsonConvert.DeserializeObject<Client>(await client.GetStringAsync(url)); ;
+					return JsonConvert.DeserializeObject<Client>(await client.GetStringAsync(url));
 				}
 			}
 			catch
@@ -71,7 +71,7 @@ namespace Letai.Api
 					
                     string url = Host + "/vidgetInfo?token=" + _accessToken;
 
-                    return JsonConvert.DeserializeObject<Client>(await client.GetStringAsync(url)); ;
+                    return JsonConvert.DeserializeObject<Client>(await client.GetStringAsync(url));
                 }
             }
             catch
@@ -92,7 +92,7 @@ namespace Letai.Api
 					{
 						url = Host+"/balanceInfo?token=" + _accessToken + "&phone=" + phone;
 					}
-					return JsonConvert.DeserializeObject<BalanceInfo>(await client.GetStringAsync(url)); ;
+					return JsonConvert.DeserializeObject<BalanceInfo>(await client.GetStringAsync(url));
 				}
 			}
 			catch
@@ -286,9 +286,7 @@ namespace Letai.Api
 				{
 					string url = Host+"/newtariffsForChange?token="+_accessToken+"&accountid="+accountId;
 
-					TariffList res = JsonConvert.DeserializeObject<TariffList>(await client.GetStringAsync(url));
-
-					return res;
+					return JsonConvert.DeserializeObject<TariffList>(await client.GetStringAsync(url));
 				}
 			}
 			catch
@@ -1121,9 +1119,7 @@ namespace Letai.Api
                 {
                     string url = HostForV3 + "/forgot?type=1&login=" + Encode(email);
 
-                    var response = JsonConvert.DeserializeObject<PasswordRestore>(await client.GetStringAsync(url));
-
-                    return response;
+                    return JsonConvert.DeserializeObject<PasswordRestore>(await client.GetStringAsync(url));
                 }
             }
             catch
