@@ -471,9 +471,9 @@ namespace Letai.Api
 				{
 					string url = Host+"/claimedPayment?token="+_accessToken+"&accountId="+accountId+"&summ="+payValue;
 
-					var res = await client.PostAsync(url, null);
+					var response = await client.PostAsync(url, null);
 
-					return JsonConvert.DeserializeObject<ClaymentPaymentInfo>(await res.Content.ReadAsStringAsync());
+					return JsonConvert.DeserializeObject<ClaymentPaymentInfo>(await response.Content.ReadAsStringAsync());
 				}
 			}
 			catch
@@ -685,13 +685,13 @@ namespace Letai.Api
 			}
 		}
 
-		public static async Task<ApiResponse> AddAdvertSubscribtion(string isSwitched, string contractId)
+		public static async Task<ApiResponse> AddAdvertSubscribtion(string switchValue, string contractId)
 		{
 			try
 			{
 				using (var client = new HttpClient())
 				{
-					string url = Host+"/AdvertisingMessageController?token="+_accessToken+"&switch="+isSwitched+"&abonId="+contractId;
+					string url = Host+"/AdvertisingMessageController?token="+_accessToken+"&switch="+switchValue+"&abonId="+contractId;
 
 					return JsonConvert.DeserializeObject<ApiResponse>(await client.GetStringAsync(url));
 				}
@@ -752,17 +752,17 @@ namespace Letai.Api
 		{
 			try
 			{
-				string tmpStr=null;   // 1 - редактировать, 2 - закрыть, удалить, 3 - активировать, вернуть 
+				string typeParameters=null;   // 1 - редактировать, 2 - закрыть, удалить, 3 - активировать, вернуть 
 				if (pay.PaymentTypeId==2){
-					tmpStr = string.Format("&porog={0}&summa={1}",pay.Porog,pay.PaymentSum);
+					typeParameters = string.Format("&porog={0}&summa={1}",pay.Porog,pay.PaymentSum);
 				}
 				else{
-					tmpStr = string.Format("&day_pay={0}&summa={1}",pay.DayOfPayment,pay.PaymentSum);
+					typeParameters = string.Format("&day_pay={0}&summa={1}",pay.DayOfPayment,pay.PaymentSum);
 				}
 
 				string switchStr;
 				switchStr=string.Format("switch=edit&accountId={0}&name={1}&prv={2}&type_id={3}&email={4}&date_on={5}",
-					Encode(pay.AccountId),Encode(pay.NameOfPayment),pay.WhatPayForId,pay.PaymentTypeId,Encode(pay.Email),pay.DayOfPaymentBeginning)+tmpStr;
+					Encode(pay.AccountId),Encode(pay.NameOfPayment),pay.WhatPayForId,pay.PaymentTypeId,Encode(pay.Email),pay.DayOfPaymentBeginning)+typeParameters;
 
 				switch(action){
 				case 2:
