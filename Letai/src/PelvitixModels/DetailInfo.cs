@@ -46,7 +46,7 @@ namespace Letai.PelvitixModels
                 // amount used, the second the unit and the fourth the total. The sixth is taken as
                 // the end date only when there are exactly six words. It splits on a single space,
                 // so double spaces create empty words and shift the positions.
-                string[] values = IsVisible ? Info.Split(Convert.ToChar(" ")) : null;
+                string[] values = IsVisible ? Info.Split(' ') : null;
                 Value = values != null ? values[0] : "";
                 Unit = values != null ? values[1] : "";
                 All = values != null ? values[3] : "";
@@ -54,7 +54,7 @@ namespace Letai.PelvitixModels
                 // Value and All go through double.Parse with the current culture. For example, a
                 // first word of 150 and a fourth word of 500 give Progress 30. When hidden, all
                 // texts are "" and Progress is 0.
-                Progress = IsVisible ? (double)((double.Parse(Value)) * 100) / double.Parse(All) : 0;
+                Progress = IsVisible ? double.Parse(Value) * 100 / double.Parse(All) : 0;
             }
             get
             {
