@@ -40,11 +40,10 @@ namespace Letai.PelvitixModels
         /// </summary>
         private async void DownloadImage()
         {
-            byte[] rawdata;
+            byte[] data;
             try
             {
-                rawdata = await ApiClient.DownloadFile(ImageUrl);
-                var data = rawdata;
+                data = await ApiClient.DownloadFile(ImageUrl);
                 if (data == null)
                 {
                     return;
