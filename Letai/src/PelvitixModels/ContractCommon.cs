@@ -78,7 +78,7 @@ namespace Letai.PelvitixModels
                 // IsDetalVisible is an auto-property with no change event, so a view sees it only
                 // if it reads it after Type was set. Details are hidden only on an exact,
                 // case-sensitive match of the cable TV name.
-                IsDetalVisible = Type != "Кабельное телевидение";
+                IsDetalVisible = Type != Messages.TelevisionType;
             }
         }
 
@@ -109,7 +109,7 @@ namespace Letai.PelvitixModels
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("IsComplexTp"));
                 // This line reads Type, so Type must already be set when IsComplexTp is assigned.
                 // If Type is null, the getter below falls back to the default heading.
-                ServiceComplexName = IsComplexTp ? Type : "Услуги и опции";
+                ServiceComplexName = IsComplexTp ? Type : Messages.Services;
             }
         }
         public string ServiceComplexName
@@ -117,7 +117,7 @@ namespace Letai.PelvitixModels
             get
             {
                 // The default heading is returned when nothing, or null, was set.
-                return _serviceComplexName ?? "Услуги и опции";
+                return _serviceComplexName ?? Messages.Services;
             }
             set
             {
