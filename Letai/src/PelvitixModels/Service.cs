@@ -26,7 +26,7 @@ namespace Letai.PelvitixModels
         private string _antivirusLicenseCount;
         private string _antivirusLicenseCountText;
         private bool _antivirusLicenseCountIsVisible;
-        private string _isAntivirusMobile;
+        private string _mobileAntivirusDistributive;
         private string _mobileAntivirusText;
         private bool _mobileAntivirusIsVisible;
         private string _endDate;
@@ -225,16 +225,16 @@ namespace Letai.PelvitixModels
         }
 
         [JsonProperty("forMobile")]
-        public string IsAntivirusMobile
+        public string MobileAntivirusDistributive
         {
-            get { return _isAntivirusMobile; }
+            get { return _mobileAntivirusDistributive; }
             set
             {
-                _isAntivirusMobile = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsAntivirusMobile)));
+                _mobileAntivirusDistributive = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(MobileAntivirusDistributive)));
                 // Same null-to-label and visibility rule as the licence count.
-                MobileAntivirusText = IsAntivirusMobile ?? "";
-                MobileAntivirusIsVisible = IsAntivirusMobile != null;
+                MobileAntivirusText = MobileAntivirusDistributive ?? "";
+                MobileAntivirusIsVisible = MobileAntivirusDistributive != null;
             }
         }
         public string MobileAntivirusText
