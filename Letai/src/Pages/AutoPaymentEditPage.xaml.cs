@@ -28,9 +28,9 @@ namespace Letai.Pages
 
             // These captions are also compared verbatim against item.PaymentType when a template
             // is bound. Their positions 0–2 map to PaymentTypeId 1–3.
-            PaymentTypePicker.Items.Add("По расписанию");
-            PaymentTypePicker.Items.Add("По балансу лицевого счета");
-            PaymentTypePicker.Items.Add("По USSD-запросу");
+            PaymentTypePicker.Items.Add(Messages.AutoPaymentAccountType);
+            PaymentTypePicker.Items.Add(Messages.AutoPaymentBalanceType);
+            PaymentTypePicker.Items.Add(Messages.AutoPaymentUssdType);
 
             PaymentTypePicker.SelectedIndex = 0;
 
@@ -58,7 +58,7 @@ namespace Letai.Pages
 
             switch (item.PaymentType)
             {
-                case "По расписанию":
+                case Messages.AutoPaymentAccountType:
                     PaymentTypePicker.SelectedIndex = 0;
 
                     SchedulePaymentLayout.IsVisible = true;
@@ -70,7 +70,7 @@ namespace Letai.Pages
                     UssdPaymentLayout.IsVisible = false;
                     break;
 
-                case "По балансу лицевого счета":
+                case Messages.AutoPaymentBalanceType:
                     PaymentTypePicker.SelectedIndex = 1;
 
                     BalancePaymentLayout.IsVisible = true;
@@ -79,7 +79,7 @@ namespace Letai.Pages
                     UssdPaymentLayout.IsVisible = false;
                     break;
 
-                case "По USSD-запросу":
+                case Messages.AutoPaymentUssdType:
                     PaymentTypePicker.SelectedIndex = 2;
 
                     UssdPaymentLayout.IsVisible = true;
@@ -172,9 +172,9 @@ namespace Letai.Pages
             var result = await ApiClient.EditAutoPayment(1, item);
 
             if (result.Status)
-                await Application.Current.MainPage.DisplayAlert("", "Автоплатёж отредактирован", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("", "Автоплатёж отредактирован", Messages.Ok);
             else await Application.Current.MainPage.DisplayAlert("Ошибка", "Не удалось отредактировать автоплатёж, " +
-                                                                            "пожалуйста, обратитесь в офис продаж", "Хорошо");
+                                                                            "пожалуйста, обратитесь в офис продаж", Messages.Ok);
 
             EditButton.IsEnabled = true;
 
@@ -191,9 +191,9 @@ namespace Letai.Pages
 
             var result = await ApiClient.EditAutoPayment(2, item);
             if (result.Status)
-                await Application.Current.MainPage.DisplayAlert("", "Автоплатёж удалён", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("", "Автоплатёж удалён", Messages.Ok);
             else await Application.Current.MainPage.DisplayAlert("Ошибка", "Не удалось удалить автоплатёж, " +
-                                                                            "пожалуйста, обратитесь в офис продаж", "Хорошо");
+                                                                            "пожалуйста, обратитесь в офис продаж", Messages.Ok);
 
             DeleteButton.IsEnabled = true;
 
@@ -210,9 +210,9 @@ namespace Letai.Pages
 
             var result = await ApiClient.EditAutoPayment(3, item);
             if (result.Status)
-                await Application.Current.MainPage.DisplayAlert("", "Автоплатёж разблокирован", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("", "Автоплатёж разблокирован", Messages.Ok);
             else await Application.Current.MainPage.DisplayAlert("Ошибка", "Не удалось разблокировать автоплатёж, " +
-                                                                "пожалуйста, обратитесь в офис продаж", "Хорошо");
+                                                                "пожалуйста, обратитесь в офис продаж", Messages.Ok);
 
             UnlockButton.IsEnabled = true;
 

@@ -1,5 +1,6 @@
 using System;
 using Letai.Api;
+using Letai.Helpers;
 using Xamarin.Forms;
 
 namespace Letai.Pages
@@ -36,13 +37,13 @@ namespace Letai.Pages
             if (result != null)
             {
                 if(result.Status)
-                    await App.Current.MainPage.DisplayAlert("", "Обещанный платеж успешно получен", "Хорошо");
+                    await App.Current.MainPage.DisplayAlert("", "Обещанный платеж успешно получен", Messages.Ok);
                 else
-                    await App.Current.MainPage.DisplayAlert("Ошибка", result.ErrorText, "Хорошо");
+                    await App.Current.MainPage.DisplayAlert("Ошибка", result.ErrorText, Messages.Ok);
             }
             else
             {
-                await App.Current.MainPage.DisplayAlert("Ошибка","Пожалуйста повторите запрос позже..." ,"Хорошо");
+                await App.Current.MainPage.DisplayAlert("Ошибка","Пожалуйста повторите запрос позже..." ,Messages.Ok);
             }
             // Re-enabled after every outcome, including failure.
             ClaimedPaymentButton.IsEnabled = true;

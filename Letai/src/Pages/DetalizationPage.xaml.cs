@@ -115,7 +115,7 @@ namespace Letai.Pages
                 return;
             }
 
-            IsMobile = item.Type == "Мобильная телефония";
+            IsMobile = item.Type == Messages.Mobile;
             CodeLayout.IsVisible = IsMobile;
         }
 

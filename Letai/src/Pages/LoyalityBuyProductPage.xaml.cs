@@ -143,7 +143,7 @@ namespace Letai.Pages
             // Debtors are refused before any contract lookup or API call.
             if (loyalityProduct.IsDebitor)
             {
-                await Application.Current.MainPage.DisplayAlert("", "Уважаемый абонент, у Вас имеется дебиторская задолженность. Вы сможете заказать услугу или сувенир после ее оплаты.", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("", "Уважаемый абонент, у Вас имеется дебиторская задолженность. Вы сможете заказать услугу или сувенир после ее оплаты.", Messages.Ok);
                 BuyButton.IsEnabled = true;
                 return;
             }
@@ -164,9 +164,9 @@ namespace Letai.Pages
             // The start date goes to the API as day.month.year text, e.g. 05.03.2021.
             var isSucceed = await ApiClient.LoyalityBuyProduct(loyalityProduct.LoyalityAccountId, loyalityProduct.ProductId, StartDatePicker.Date.ToString("dd.MM.yyyy"), contractId);
             if (isSucceed.Status)
-                await Application.Current.MainPage.DisplayAlert("", "Заказ успешно сформирован", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("", "Заказ успешно сформирован", Messages.Ok);
             else
-                await Application.Current.MainPage.DisplayAlert("", "Не удалось сформировать заказ, попробуйте снова или обратитесь в техническую поддержку", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("", "Не удалось сформировать заказ, попробуйте снова или обратитесь в техническую поддержку", Messages.Ok);
 
             BuyButton.IsEnabled = true;
             await Navigation.PopAsync();
