@@ -19,8 +19,7 @@ namespace Letai.Pages
         /// </summary>
         async void BlockSimPage_OnBindingContextChanged(object sender, EventArgs e)
         {
-            object contractObj = BindingContext;
-            var contract = contractObj as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
             {
                 return;
@@ -65,8 +64,7 @@ namespace Letai.Pages
 
         async private void BlockButton_OnClicked(object sender, EventArgs e)
         {
-            object contractObj = BindingContext;
-            var contract = contractObj as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
             {
                 return;
