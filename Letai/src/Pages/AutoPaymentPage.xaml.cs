@@ -16,17 +16,17 @@ namespace Letai.Pages
         {
             // Only a list whose Status is true is applied; otherwise the page keeps whatever it
             // showed before.
-            if (BindingContext is AutoPaymentList lists && lists.Status)
+            if (BindingContext is AutoPaymentList list && list.Status)
             {
-                foreach (var t in lists.Payments)
+                foreach (var payment in list.Payments)
                 {
                     // Each payment row is given the list's sender account id so a single row
                     // carries it without the list.
-                    t.SenderAccountId = lists.SenderAccountId;
+                    payment.SenderAccountId = list.SenderAccountId;
                 }
 
-                CurrentPaymentListView.ItemsSource = lists.Payments;
-                HistoryLayout.IsVisible = lists.Payments.Count > 0;
+                CurrentPaymentListView.ItemsSource = list.Payments;
+                HistoryLayout.IsVisible = list.Payments.Count > 0;
             }
         }
         private void AddButton_OnClicked(object sender, EventArgs e)

@@ -55,15 +55,15 @@ namespace Letai.Pages
             var entry = sender as Entry;
             if (entry != null)
             {
-                int count;
+                int amount;
                 // Text that is not an integer leaves the button's current state unchanged.
-                if (int.TryParse(entry.Text, out count))
+                if (int.TryParse(entry.Text, out amount))
                 {
                     // Enabled only for an amount strictly above the minimum and at most the
                     // maximum. With limits 100 and 500, the value 100 disables the button and 500
                     // enables it.
-                    ClaimedPaymentButton.IsEnabled = count > int.Parse(MinValueSpan.Text) &&
-                                                     count <= int.Parse(MaxValueSpan.Text);
+                    ClaimedPaymentButton.IsEnabled = amount > int.Parse(MinValueSpan.Text) &&
+                                                     amount <= int.Parse(MaxValueSpan.Text);
                 }
             }
         }

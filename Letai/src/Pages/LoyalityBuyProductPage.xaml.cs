@@ -110,7 +110,7 @@ namespace Letai.Pages
             if (contract.ServiceCollection == null)
                 return;
 
-            foreach (var serviceList in product.ServiceList)
+            foreach (var availableService in product.ServiceList)
             {
                 foreach (var service in contract.ServiceCollection)
                 {
@@ -119,7 +119,7 @@ namespace Letai.Pages
                     if (service?.OrderId == null)
                         continue;
 
-                    if (serviceList.Id.Trim() == service.Id.Trim())
+                    if (availableService.Id.Trim() == service.Id.Trim())
                     {
                         AddPicker(contract);
                         // Returns after the first match so a contract is added to the picker at
@@ -162,8 +162,8 @@ namespace Letai.Pages
             }
 
             // The start date goes to the API as day.month.year text, e.g. 05.03.2021.
-            var isSucceed = await ApiClient.LoyalityBuyProduct(loyalityProduct.LoyalityAccountId, loyalityProduct.ProductId, StartDatePicker.Date.ToString("dd.MM.yyyy"), contractId);
-            if (isSucceed.Status)
+            var response = await ApiClient.LoyalityBuyProduct(loyalityProduct.LoyalityAccountId, loyalityProduct.ProductId, StartDatePicker.Date.ToString("dd.MM.yyyy"), contractId);
+            if (response.Status)
                 await Application.Current.MainPage.DisplayAlert("", "Заказ успешно сформирован", Messages.Ok);
             else
                 await Application.Current.MainPage.DisplayAlert("", "Не удалось сформировать заказ, попробуйте снова или обратитесь в техническую поддержку", Messages.Ok);

@@ -38,7 +38,7 @@ namespace Letai.Pages
                 return;
             }
 
-            var loyalityCategory = new List<LoyalityCategory>
+            var loyalityCategories = new List<LoyalityCategory>
             {
                 new LoyalityCategory
                 {
@@ -75,7 +75,7 @@ namespace Letai.Pages
 
             foreach (var product in loyalityProductList.ProductList)
             {
-                foreach (var category in loyalityCategory)
+                foreach (var category in loyalityCategories)
                 {
                     // These assignments do not depend on the category, so they repeat for each of
                     // the four categories with the same result.
@@ -92,7 +92,7 @@ namespace Letai.Pages
                 }
             }
 
-            var productPage = new LoyalityProductsTabbedPage(loyalityCategory)
+            var productPage = new LoyalityProductsTabbedPage(loyalityCategories)
             {
                 BindingContext = loyalityProductList
             };
@@ -160,11 +160,11 @@ namespace Letai.Pages
             _contractList.Clear();
             if (account.Client.AccountsList != null)
             {
-                foreach (var accounts in account.Client.AccountsList)
+                foreach (var clientAccount in account.Client.AccountsList)
                 {
-                    foreach (var contractTypes in accounts.ContractTypesList)
+                    foreach (var contractType in clientAccount.ContractTypesList)
                     {
-                        foreach (var contract in contractTypes.ContractCollection)
+                        foreach (var contract in contractType.ContractCollection)
                         {
                             _contractList.Add(contract);
                         }

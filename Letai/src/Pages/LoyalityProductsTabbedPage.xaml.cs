@@ -15,11 +15,11 @@ namespace Letai.Pages
         /// product list, which is only checked for status and emptiness.
         /// </summary>
         public List<LoyalityCategory> LoyalityCategory;
-        public LoyalityProductsTabbedPage(List<LoyalityCategory> loyalityCategory)
+        public LoyalityProductsTabbedPage(List<LoyalityCategory> loyalityCategories)
         {
             InitializeComponent();
 
-            LoyalityCategory = loyalityCategory;
+            LoyalityCategory = loyalityCategories;
         }
 
         /// <summary>
@@ -59,11 +59,11 @@ namespace Letai.Pages
 
             foreach (var category in LoyalityCategory)
             {
-                var servicePage = new LoyalityProductPage
+                var productPage = new LoyalityProductPage
                 {
                     BindingContext = category
                 };
-                Children.Add(servicePage);
+                Children.Add(productPage);
             }
         }
     }
