@@ -224,7 +224,7 @@ namespace Letai.Pages
                 await Detail.Navigation.PushAsync(new PaymentPage(CrossSettings.Current.GetValueOrDefault<string>("pushAccountId", null)));
             else
             {
-                ClearPush();;
+                ClearPush();
             }
         }
 
@@ -418,9 +418,7 @@ namespace Letai.Pages
 
                         // This is reached when the first account is not mobile, or is mobile but
                         // has no contracts.
-                        var widgetAccount2 = clientAccount.Id;
-                        var widgetBalance2 = clientAccount.Balance + " ₽";
-                        DependencyService.Get<IWidget>().ShareWidgetInfo(widgetAccount2, widgetBalance2, "", "", "", false, Settings.Login, Settings.Password);
+                        DependencyService.Get<IWidget>().ShareWidgetInfo(clientAccount.Id, clientAccount.Balance + " ₽", "", "", "", false, Settings.Login, Settings.Password);
                         return;
                     }
                 }

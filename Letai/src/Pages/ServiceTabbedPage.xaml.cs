@@ -27,8 +27,7 @@ namespace Letai.Pages
         /// </summary>
         public async void ServiceTabbedPage_OnBindingContextChanged(object sender, EventArgs e)
         {
-            var obs = BindingContext;
-            var contract = obs as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
                 return;
             LoadingView.IsVisible = true;
@@ -135,8 +134,7 @@ namespace Letai.Pages
         /// </summary>
         public async void UpdateServices()
         {
-            var obs = BindingContext;
-            var contract = obs as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
                 return;
             LoadingView.IsVisible = true;

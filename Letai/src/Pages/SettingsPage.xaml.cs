@@ -39,9 +39,8 @@ namespace Letai.Pages
                 // stored credential never outlives the setting.
                 if (!args.Value)
                 {
-                    var empty = string.Empty;
-                    Settings.Password = empty;
-                    Settings.Login = empty;
+                    Settings.Password = string.Empty;
+                    Settings.Login = string.Empty;
                 }
                 Update();
                 

@@ -32,8 +32,7 @@ namespace Letai.Pages
         private async void TariffsPage_OnBindingContextChanged(object sender, EventArgs e)
         {
 
-            var obs = BindingContext;
-            var contract = obs as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
                 return;
 
@@ -70,8 +69,7 @@ namespace Letai.Pages
 
         public async void UpdateTariffList()
         {
-            var obs = BindingContext;
-            var contract = obs as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
                 return;
             contract.ServiceCollection = await ApiClient.GetServicesInfo(contract.AccountId, contract.Id, contract.City);
@@ -102,8 +100,7 @@ namespace Letai.Pages
         
         private async void TariffView_OnChangeTariffEvent(object sender, EventArgs e)
         {
-            var obs = BindingContext;
-            var contract = obs as ContractCommon;
+            var contract = BindingContext as ContractCommon;
             if (contract == null)
                 return;
 
