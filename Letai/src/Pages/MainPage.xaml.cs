@@ -15,7 +15,6 @@ using MenuItem = Letai.Models.MenuItem;
 #endregion
 
 using Xamarin.Forms;
-using MenuItems = Letai.Models.MenuItem;
 
 namespace Letai.Pages
 {
@@ -433,13 +432,13 @@ namespace Letai.Pages
         {
             // The auth view passes the entered login and password as a string array in sender:
             // index 0 is the login, index 1 the password. Any other sender is ignored.
-            var m = sender as string[];
-            if (m == null)
+            var credentials = sender as string[];
+            if (credentials == null)
                 return;
 
             ContentLayout.Children.Clear();
             ContentLayout.Children.Add(new LoadingView { HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand });
-            GetClient(m[0], m[1]);
+            GetClient(credentials[0], credentials[1]);
         }
 
         private void SelectedAccount(Account account, string phone)
@@ -454,9 +453,9 @@ namespace Letai.Pages
         private void AddMobileView(Account account, string phone)
         {
             ContractCommon contract = null;
-            foreach (var at in account.ContractTypesList)
+            foreach (var contractType in account.ContractTypesList)
             {
-                foreach (var c in at.ContractCollection)
+                foreach (var c in contractType.ContractCollection)
                 {
                     if (c.Phone == phone)
                     {
@@ -514,7 +513,7 @@ namespace Letai.Pages
                     {
                         // Setting SelectedItem to a fresh item raises MenuView_OnItemSelected,
                         // which then opens the settings page through the normal menu path.
-                        MenuView.SelectedItem = new MenuItems { Type = typeof(SettingsPage) };
+                        MenuView.SelectedItem = new MenuItem { Type = typeof(SettingsPage) };
                     })
                 });
 
@@ -553,7 +552,7 @@ namespace Letai.Pages
             // primary button and news in the overflow menu.
             if (news != null && news.Status && news.NewsList.Count != 0)
             {
-                bool noNews = false;
+                bool hasUnreadNews = false;
 
                 foreach (var n in news.NewsList)
                 {
@@ -569,12 +568,12 @@ namespace Letai.Pages
                             Command = new Command(GetNewslist)
                         });
 
-                        noNews = true;
+                        hasUnreadNews = true;
                         break;
                     }
                 }
 
-                if (!noNews)
+                if (!hasUnreadNews)
                 {
                     MainContentPage.ToolbarItems.Add(new ToolbarItem
                     {
@@ -625,12 +624,12 @@ namespace Letai.Pages
                 return;
             var accountsList = Client.AccountsList.Where(account => account.Type == Messages.Mobile).
                 SelectMany(account => account.ContractTypesList, (account, contractType) => new { account, contractType })
-                  .SelectMany(@t => @t.contractType.ContractCollection,
-                      (@t, contract) => new
+                  .SelectMany(entry => entry.contractType.ContractCollection,
+                      (entry, contract) => new
                       {
-                          @t.account, phone = $"Телефон: {Convert.ToInt64(contract.Phone):+7 ###-###-##-##}"
+                          entry.account, phone = $"Телефон: {Convert.ToInt64(contract.Phone):+7 ###-###-##-##}"
                       })
-                  .Select(@t => string.Format("{0}", @t.phone));
+                  .Select(entry => string.Format("{0}", entry.phone));
             // The LINQ query is lazy and is not an IList, so it is materialized here before the
             // non-mobile account entries are appended.
             var list = accountsList as IList<string> ?? accountsList.ToList();
@@ -650,14 +649,14 @@ namespace Letai.Pages
             {
                 foreach (var account in Client.AccountsList)
                 {
-                    foreach (var at in account.ContractTypesList)
+                    foreach (var contractType in account.ContractTypesList)
                     {
                         // This checks the contract type's Type rather than the account's, unlike
                         // the list builder above.
-                        if (at.Type != Messages.Mobile)
+                        if (contractType.Type != Messages.Mobile)
                             continue;
 
-                        foreach (var c in at.ContractCollection)
+                        foreach (var c in contractType.ContractCollection)
                         {
                             if (selected != string.Format("Телефон: {0:+7 ###-###-##-##}", Convert.ToInt64(c.Phone))) continue;
                             SelectedAccount(account, c.Phone);

@@ -30,15 +30,15 @@ namespace Letai.Pages {
 				if (listOfficees != null){
 					// The position must be settled before the map is built, because the map is
 					// created centred on it with a 1 km radius.
-					var gpsPosition = await GetGpsPosition();
+					var positionFound = await GetGpsPosition();
 				
-					if (!gpsPosition) {
+					if (!positionFound) {
 						// Fallback centre, used when geolocation is off, times out or returns
 						// nothing.
 						_userPosition = new Position(55.799952, 49.179392);
 					}
 					
-					var Map = new Map(MapSpan.FromCenterAndRadius(
+					var map = new Map(MapSpan.FromCenterAndRadius(
 						new Position(_userPosition.Latitude, _userPosition.Longitude), Distance.FromKilometers(1))){
 							IsShowingUser = true
 					};
@@ -55,7 +55,7 @@ namespace Letai.Pages {
 								$"Пн-Пт: {office.Weekdays}\n" +
 								$"Сб: {office.Saturday}\n" +
 								$"Вс: {office.Sunday}", "Хорошо");
-						Map.Pins.Add(pin);
+						map.Pins.Add(pin);
 					}
 					
 					//Добавление точек на карту для мобильных офисов
@@ -67,10 +67,10 @@ namespace Letai.Pages {
 						pin.Clicked += async (sender, args) => await DisplayAlert("Офис продаж \"Вираж\"",
 								$"{office.Address}\n\n" +
 								$"Пн-Вс: {office.Routine}", "Хорошо");
-						Map.Pins.Add(pin);
+						map.Pins.Add(pin);
 					}
 					//Отображение карты
-					Content = Map;
+					Content = map;
 				}
 			}
 			catch{}

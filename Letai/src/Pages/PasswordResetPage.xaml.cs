@@ -18,11 +18,11 @@ namespace Letai.Pages {
 		
 		//Набор USSD-команды для восстановления пароля
 		private void SendSmsButton_OnClicked(object sender, EventArgs e) {
-			IPhoneCallTask messenger = CrossMessaging.Current.PhoneDialer;
-			if (messenger.CanMakePhoneCall) {
+			IPhoneCallTask phoneDialer = CrossMessaging.Current.PhoneDialer;
+			if (phoneDialer.CanMakePhoneCall) {
 				// UrlEncode turns '#' into %23 so it is not read as the start of a URI fragment.
 				// Devices that cannot dial skip the call.
-				messenger.MakePhoneCall(WebUtility.UrlEncode("*100*3#"), null);
+				phoneDialer.MakePhoneCall(WebUtility.UrlEncode("*100*3#"), null);
 			}
 		}
 		

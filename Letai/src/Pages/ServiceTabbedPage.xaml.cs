@@ -76,16 +76,16 @@ namespace Letai.Pages
                         });
                 }
 
-                foreach (var service in _serviceCategory)
+                foreach (var category in _serviceCategory)
                 {
                     // The first "Megogo" category gets its own MegogoPage bound to only its first
                     // service, and the method returns right there, so any category after it in the
                     // 1..7 order gets no tab and ServiceCell.ContractId is not set on this path.
-                    if (service.Category == "Megogo")
+                    if (category.Category == "Megogo")
                     {
                         var page = new MegogoPage
                         {
-                            BindingContext = service.ServiceList.FirstOrDefault(),
+                            BindingContext = category.ServiceList.FirstOrDefault(),
                             ContractId = contract.Id
                             
                         };
@@ -94,14 +94,14 @@ namespace Letai.Pages
                         return;
                     }
 
-                    var pg = new ServicesPage
+                    var servicesPage = new ServicesPage
                     {
-                        BindingContext = service
+                        BindingContext = category
                     };
 
-                    pg.Update += PageOnUpdate;
-                    pg.UpdateService += PageOnUpdateService;
-                    Children.Add(pg);
+                    servicesPage.Update += PageOnUpdate;
+                    servicesPage.UpdateService += PageOnUpdateService;
+                    Children.Add(servicesPage);
                 }
                 ServiceCell.ContractId = contract.Id;
             }
@@ -161,13 +161,13 @@ namespace Letai.Pages
                         ServiceList = serviceList
                     });
             }
-            foreach (var service in _serviceCategory)
+            foreach (var category in _serviceCategory)
             {
-                if (service.Category == "Megogo")
+                if (category.Category == "Megogo")
                 {
                     var page = new MegogoPage
                     {
-                        BindingContext = service.ServiceList.FirstOrDefault(),
+                        BindingContext = category.ServiceList.FirstOrDefault(),
                         ContractId = contract.Id
                     };
                     page.Update += PageOnUpdate;
@@ -175,14 +175,14 @@ namespace Letai.Pages
                     return;
                 }
 
-                var pg = new ServicesPage
+                var servicesPage = new ServicesPage
                 {
-                    BindingContext = service
+                    BindingContext = category
                 };
 
-                pg.Update += PageOnUpdate;
-                pg.UpdateService += PageOnUpdateService;
-                Children.Add(pg);
+                servicesPage.Update += PageOnUpdate;
+                servicesPage.UpdateService += PageOnUpdateService;
+                Children.Add(servicesPage);
             }
             ServiceCell.ContractId = contract.Id;
         }

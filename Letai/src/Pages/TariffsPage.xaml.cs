@@ -108,10 +108,10 @@ namespace Letai.Pages
             if (tariff == null)
                 return;
 
-            var services = _servicesName.ToString() != "" ? string.Format("При переходе будут закрыты следующие услуги:\n{0}\n", _servicesName) : "";
+            var closingServicesText = _servicesName.ToString() != "" ? string.Format("При переходе будут закрыты следующие услуги:\n{0}\n", _servicesName) : "";
             if (!await Application.Current.MainPage.DisplayAlert(
                 $"Тариф {tariff.Name}",
-                "Стоимость перехода составит " + contract.CurrentTariff.ChangedCost + " рублей.\n\n" + services + "Перейти на данный тарифный план?",
+                "Стоимость перехода составит " + contract.CurrentTariff.ChangedCost + " рублей.\n\n" + closingServicesText + "Перейти на данный тарифный план?",
                 "Перейти", "Отмена"))
                 return;
             
