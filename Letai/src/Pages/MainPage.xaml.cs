@@ -640,7 +640,7 @@ namespace Letai.Pages
                     list.Add("Лицевой: " + account.Id);
                 }
             }
-            var selected = await DisplayActionSheet("Выберите номер телефона или лицевой счет", "Отмена", null, list.ToArray());
+            var selected = await DisplayActionSheet("Выберите номер телефона или лицевой счет", Messages.Cancel, null, list.ToArray());
             if (string.IsNullOrEmpty(selected))
                 return;
             // The choice is matched back by rebuilding the same display text. The text format here
@@ -704,7 +704,7 @@ namespace Letai.Pages
             // Выход из учетной записи
             if (menuItem.Type == null)
             {
-                var answer = await DisplayAlert(null, "Выйти из учетной записи?", "Выйти", "Отмена");
+                var answer = await DisplayAlert(null, "Выйти из учетной записи?", "Выйти", Messages.Cancel);
                 if (!answer)
                     return;
 
@@ -852,7 +852,7 @@ namespace Letai.Pages
             // default back handling. Closing the app is done only on Android.
             if (Detail.Navigation.NavigationStack.Count == 1)
             {
-                var answer = await DisplayAlert("", "Вы действительно хотите выйти из приложения?", "Выйти", "Отмена");
+                var answer = await DisplayAlert("", "Вы действительно хотите выйти из приложения?", "Выйти", Messages.Cancel);
                 if (!answer)
                     return;
 

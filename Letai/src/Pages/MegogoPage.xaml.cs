@@ -92,7 +92,7 @@ namespace Letai.Pages {
 			if (!(BindingContext is Service)) {
 				return;
 			}
-			if (!await DisplayAlert("", "Вы уверены, что хотите отказать от подписки?", "Да", "Нет")) {
+			if (!await DisplayAlert("", "Вы уверены, что хотите отказать от подписки?", Messages.Yes, "Нет")) {
 				return;
 			}
 			// Cancelling reuses the registration call with "regoff", no e-mail and a zero

@@ -54,7 +54,7 @@ namespace Letai.Pages {
 								$"{office.Address}\n\n" +
 								$"Пн-Пт: {office.Weekdays}\n" +
 								$"Сб: {office.Saturday}\n" +
-								$"Вс: {office.Sunday}", "Хорошо");
+								$"Вс: {office.Sunday}", Messages.Ok);
 						map.Pins.Add(pin);
 					}
 					
@@ -66,7 +66,7 @@ namespace Letai.Pages {
 						};
 						pin.Clicked += async (sender, args) => await DisplayAlert("Офис продаж \"Вираж\"",
 								$"{office.Address}\n\n" +
-								$"Пн-Вс: {office.Routine}", "Хорошо");
+								$"Пн-Вс: {office.Routine}", Messages.Ok);
 						map.Pins.Add(pin);
 					}
 					//Отображение карты

@@ -42,7 +42,7 @@ namespace Letai.Pages
 
         private async void CantGetCodeButton_OnClicked(object sender, EventArgs e)
         {
-           await DisplayAlert("", "Компания ПАО «Примерсвязь» гарантирует доставку СМС абонентам «Пример Мобайл», но не гарантирует доставку СМС абонентам сторонних мобильных операторов. ", Letai.Helpers.Messages.Ok);
+           await DisplayAlert("", "Компания ПАО «Примерсвязь» гарантирует доставку СМС абонентам «Пример Мобайл», но не гарантирует доставку СМС абонентам сторонних мобильных операторов. ", Messages.Ok);
            // This is the only way to send a code again after a successful send.
            GetPhoneCodeButton.IsEnabled = true;
         }

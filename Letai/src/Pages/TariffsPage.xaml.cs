@@ -112,7 +112,7 @@ namespace Letai.Pages
             if (!await Application.Current.MainPage.DisplayAlert(
                 $"Тариф {tariff.Name}",
                 "Стоимость перехода составит " + contract.CurrentTariff.ChangedCost + " рублей.\n\n" + closingServicesText + "Перейти на данный тарифный план?",
-                "Перейти", "Отмена"))
+                "Перейти", Messages.Cancel))
                 return;
             
             TariffsListView.IsVisible = false;
@@ -130,7 +130,7 @@ namespace Letai.Pages
 
             if (!response.Status)
             {
-                await Application.Current.MainPage.DisplayAlert("Ошибка", response.ErrorText, "Хорошо");
+                await Application.Current.MainPage.DisplayAlert("Ошибка", response.ErrorText, Messages.Ok);
             }
             else
             {
@@ -151,7 +151,7 @@ namespace Letai.Pages
                 contract.RequestInfo = tariffList.RequestInfo;
                 contract.RequestTariffInfo = tariffList.RequestTariffInfo;
                 contract.ServiceCollection = await ApiClient.GetServicesInfo(contract.AccountId, contract.Id, contract.City);
-                await Application.Current.MainPage.DisplayAlert($"Тариф {tariff.Name}", "Заявка на смену тарифного плана успешно создана", "Хорошо");
+                await Application.Current.MainPage.DisplayAlert($"Тариф {tariff.Name}", "Заявка на смену тарифного плана успешно создана", Messages.Ok);
                 // Invoked with a null sender; handlers must not depend on it.
                 ChangeTariffEvent?.Invoke(null, new EventArgs());
             }

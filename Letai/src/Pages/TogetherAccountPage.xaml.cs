@@ -1,4 +1,5 @@
 using Letai.Api;
+using Letai.Helpers;
 using Letai.PelvitixModels;
 using Xamarin.Forms;
 
@@ -28,7 +29,7 @@ namespace Letai.Pages
             }
             else
             {
-                await DisplayAlert("Вместе выгодно", "Ошибка при подключении услуги\n" + apiResponse.ErrorText, "Хорошо");
+                await DisplayAlert("Вместе выгодно", "Ошибка при подключении услуги\n" + apiResponse.ErrorText, Messages.Ok);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using Letai.Api;
+using Letai.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -38,15 +39,15 @@ namespace Letai.Pages
             if (result != null)
             {
                 if (result.Status)
-                    await DisplayAlert("Денежный перевод", "Сумма успешно переведена", "Хорошо");
+                    await DisplayAlert("Денежный перевод", "Сумма успешно переведена", Messages.Ok);
                 else
-                    await DisplayAlert("Ошибка", result.ErrorText, "Хорошо");
+                    await DisplayAlert("Ошибка", result.ErrorText, Messages.Ok);
 
                 App.UpdateBalance();
             }
             else
             {
-                await DisplayAlert("Ошибка", "Сервис временно не доступен, повторите попытку позже или обратитесь в техническую поддержку", "Хорошо");
+                await DisplayAlert("Ошибка", "Сервис временно не доступен, повторите попытку позже или обратитесь в техническую поддержку", Messages.Ok);
             }
 
 

@@ -109,7 +109,7 @@ namespace Letai.Pages
 												widgetQouta, true, Settings.Login, Settings.Password);
 										CrossSettings.Current.AddOrUpdateValue("iosWidgetAccount", widgetAccount);
 										await Application.Current.MainPage.DisplayAlert("Сохранение настроек", "Настройки сохранены",
-											"Хорошо");
+											Messages.Ok);
 										return;
 									}
 								}
@@ -125,19 +125,19 @@ namespace Letai.Pages
 							DependencyService.Get<IWidget>()
 								.ShareWidgetInfo(widgetAccount, balance, "", "", "", false, Settings.Login, Settings.Password);
 							CrossSettings.Current.AddOrUpdateValue("iosWidgetAccount", widgetAccount);
-							await Application.Current.MainPage.DisplayAlert("", "Настройки сохранены", "Хорошо");
+							await Application.Current.MainPage.DisplayAlert("", "Настройки сохранены", Messages.Ok);
 							return;
 						}
 					}
 				}
 
 				await Application.Current.MainPage.DisplayAlert("", "Не найден ни один лицевой счет для отображения",
-					"Хорошо");
+					Messages.Ok);
 			}
 			catch (Exception)
 			{
 				await Application.Current.MainPage.DisplayAlert("", "Произошла ошибка, попробуйте снова",
-					"Хорошо");
+					Messages.Ok);
 			}
 		}
 	}
