@@ -70,10 +70,10 @@ namespace Letai.Views
                 return;
             // Disabled while the confirmation is open so a second tap cannot stack another dialog.
             CalcelRequestButton.IsEnabled = false;
-            var h = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(
+            var confirmed = await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(
                                 "Заявка на смену тарифного плана", "Отменить данную заявку?", "Отменить", "Нет");
             CalcelRequestButton.IsEnabled = true;
-            if (!h)
+            if (!confirmed)
                 return;
             ApiResponse result;
             // Complex tariff plans cancel by the requested tariff's id and types. Other plans use

@@ -52,10 +52,10 @@ namespace Letai.Views
                     await Application.Current.MainPage.DisplayAlert("", "Произошла ошибка,попробуйте снова или обратитесь в техническую поддержку", "Хорошо");
                     return;
                 }
-                foreach (var on in officeList.Offices)
+                foreach (var office in officeList.Offices)
                 {
 
-                    officeNameList.Add(on.Name);
+                    officeNameList.Add(office.Name);
                 }
                 // Cancel or dismissal returns a value matching no office name, so nothing is
                 // ordered.
@@ -63,13 +63,13 @@ namespace Letai.Views
 
                 // Matching is by display name: if two offices share a name, an order is placed for
                 // each of them.
-                foreach (var o in officeList.Offices)
+                foreach (var office in officeList.Offices)
                 {
-                    if (chooseOffice == o.Name)
+                    if (chooseOffice == office.Name)
                     {
                         // The office id is converted to an int for the order call; a non-numeric
                         // id throws here.
-                        var giftOrderResult = await ApiClient.LoyalityBuyProduct(product.LoyalityAccountId, product.ProductId, null, null, Convert.ToInt32(o.Id));
+                        var giftOrderResult = await ApiClient.LoyalityBuyProduct(product.LoyalityAccountId, product.ProductId, null, null, Convert.ToInt32(office.Id));
                         if (giftOrderResult.Status)
                         {
                             await Application.Current.MainPage.DisplayAlert("", "Заказ успешно сформирован", "Хорошо");

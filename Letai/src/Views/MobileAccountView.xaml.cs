@@ -17,8 +17,8 @@ namespace Letai.Views
         {
             // Runs whenever the contract binding changes, including when the constructor assigns
             // it, so the balance is fetched once per contract set.
-            var s = sender as StackLayout;
-            var contractInfo = s?.BindingContext as ContractCommon;
+            var layout = sender as StackLayout;
+            var contractInfo = layout?.BindingContext as ContractCommon;
             if (contractInfo == null)
             {
                 return;

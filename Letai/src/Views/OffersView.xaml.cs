@@ -33,8 +33,8 @@ namespace Letai.Views
         }
         private async void Offers_OnTapped(object sender, EventArgs e)
         {
-            var s = sender as StackLayout;
-            var offer = s?.BindingContext as Offer;
+            var layout = sender as StackLayout;
+            var offer = layout?.BindingContext as Offer;
             if (offer == null)
             {
                 return;

@@ -34,20 +34,20 @@ namespace Letai.Views
         {
             // Only a Service context is handled; any other binding leaves the switch as the user
             // set it.
-            var b = BindingContext as Service;
+            var service = BindingContext as Service;
 
-            if (b == null)
+            if (service == null)
                 return;
 
             // Reverting the switch at the end sets IsToggled again and re-enters this handler;
             // when the value already matches the bound state, the handler stops here so that
             // revert never opens a second dialog.
-            if (b.IsToggled == e.Value)
+            if (service.IsToggled == e.Value)
                 return;
 
             if (e.Value)
             {
-                var answer = await Application.Current.MainPage.DisplayAlert(b.Name, Messages.AddService, Messages.Yes, Messages.Cancel);
+                var answer = await Application.Current.MainPage.DisplayAlert(service.Name, Messages.AddService, Messages.Yes, Messages.Cancel);
 
                 if (answer)
                 {
@@ -55,7 +55,7 @@ namespace Letai.Views
 
                     // Type "2" services need a second confirmation of the usage terms before the
                     // add request is sent.
-                    if (b.Type == "2")
+                    if (service.Type == "2")
                     {
                         isSuccessAccept = await Application.Current.MainPage.DisplayAlert(null, "Я принимаю условия пользования услугой, размещенной на letai.ru", Messages.Yes, Messages.Cancel);
                     }
@@ -64,7 +64,7 @@ namespace Letai.Views
                     // status all fall through to the final line, which flips the switch back.
                     if (isSuccessAccept)
                     {
-                        var result = await ApiClient.AddService(ContractId, b.Id, b.OrderId, b.Type);
+                        var result = await ApiClient.AddService(ContractId, service.Id, service.OrderId, service.Type);
 
                         if (result != null)
                         {
@@ -72,18 +72,18 @@ namespace Letai.Views
                             {
                                 // The returned OrderId is stored because CloseService later sends
                                 // it to identify the order.
-                                b.OrderId = result.OrderId;
+                                service.OrderId = result.OrderId;
 
                                 // Type "2" raises UpdateService and other types raise Update, so
                                 // listeners refresh different lists.
-                                if (b.Type != "2")
+                                if (service.Type != "2")
                                 {
-                                    await Application.Current.MainPage.DisplayAlert(b.Name, "Заявка на подключение услуги успешно создана.", "Хорошо");
+                                    await Application.Current.MainPage.DisplayAlert(service.Name, "Заявка на подключение услуги успешно создана.", "Хорошо");
                                     Update?.Invoke(this, new EventArgs());
                                 }
                                 else
                                 {
-                                    await Application.Current.MainPage.DisplayAlert(b.Name, "Услуга успешно подключена. Код активации придет в течение минуты. Посмотреть его можно на вкладке Управление Услугами", "Хорошо");
+                                    await Application.Current.MainPage.DisplayAlert(service.Name, "Услуга успешно подключена. Код активации придет в течение минуты. Посмотреть его можно на вкладке Управление Услугами", "Хорошо");
                                     UpdateService?.Invoke(this, new EventArgs());
                                 }
 
@@ -98,11 +98,11 @@ namespace Letai.Views
             }
             else
             {
-                var answer = await Application.Current.MainPage.DisplayAlert(b.Name, Messages.CloseService, Messages.Yes, Messages.Cancel);
+                var answer = await Application.Current.MainPage.DisplayAlert(service.Name, Messages.CloseService, Messages.Yes, Messages.Cancel);
 
                 if (answer)
                 {
-                    var result = await ApiClient.CloseService(b.OrderId, b.Id, ContractId, b.Type);
+                    var result = await ApiClient.CloseService(service.OrderId, service.Id, ContractId, service.Type);
 
                     if (result != null)
                     {
@@ -113,15 +113,15 @@ namespace Letai.Views
                             // and leaves it off.
                             if (result.EndDate != null)
                             {
-                                b.EndDate = result.EndDate;
-                                await Application.Current.MainPage.DisplayAlert(b.Name, b.EndText, "Хорошо");
+                                service.EndDate = result.EndDate;
+                                await Application.Current.MainPage.DisplayAlert(service.Name, service.EndText, "Хорошо");
 
                                 ((Switch)sender).IsToggled = !((Switch)sender).IsToggled;
                             }
                             else
                             {
-                                b.OrderId = null;
-                                await Application.Current.MainPage.DisplayAlert(b.Name, "Услуга успешно отключена", "Хорошо");
+                                service.OrderId = null;
+                                await Application.Current.MainPage.DisplayAlert(service.Name, "Услуга успешно отключена", "Хорошо");
                                 
                             }
 
