@@ -76,8 +76,6 @@ namespace Letai.Views
             if (mainPage == null)
                 return;
 
-            var contentPage = mainPage.Detail;
-
             // Used when the tariff has no Uri of its own.
             var uri = new Uri(@"http://letai.ru/");
 
