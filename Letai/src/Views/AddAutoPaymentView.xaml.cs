@@ -27,9 +27,9 @@ namespace Letai.Views
             WhatPayForPicker.SelectedIndex = 0;
             // Index 0 is schedule, 1 is balance and 2 is USSD. The layout switch and typeId depend
             // on this order.
-            PaymentTypePicker.Items.Add("По расписанию");
-            PaymentTypePicker.Items.Add("По балансу лицевого счета");
-            PaymentTypePicker.Items.Add("По USSD-запросу");
+            PaymentTypePicker.Items.Add(Messages.AutoPaymentAccountType);
+            PaymentTypePicker.Items.Add(Messages.AutoPaymentBalanceType);
+            PaymentTypePicker.Items.Add(Messages.AutoPaymentUssdType);
             PaymentTypePicker.SelectedIndex = 0;
             // Offers days 10 to 24, so index 0 selects "10".
             for (var i = 10; i <= 24; i++)
@@ -50,7 +50,7 @@ namespace Letai.Views
                     AccountNumberLabel.Text = "Укажите номер телефона с кодом города, например 8435223344";
                     break;
                 default:
-                    AccountNumberLabel.Text = "Введите номер лицевого счета";
+                    AccountNumberLabel.Text = Messages.AccountNumIn;
                     break;
             }
         }

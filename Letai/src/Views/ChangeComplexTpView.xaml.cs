@@ -89,10 +89,10 @@ namespace Letai.Views
             if (result == null || !result.Status)
             {
                 await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("",
-                    "Во время выполнения запроса произошла ошибка.\nПожалуйста, повторите запрос позже...", "Хорошо");
+                    "Во время выполнения запроса произошла ошибка.\nПожалуйста, повторите запрос позже...", Messages.Ok);
                 return;
             }
-            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", "Заявка успешно отменена", "Хорошо");
+            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", "Заявка успешно отменена", Messages.Ok);
             // Clearing RequestInfo makes ChangeTariffEvent return early, so the panel stays hidden
             // until a new request is stored.
             contract.RequestInfo = null;

@@ -35,7 +35,7 @@ namespace Letai.Views
             // Strips tags, including an unclosed tag at the end, and a few HTML entities, because
             // DisplayAlert shows plain text.
             var description = Regex.Replace(product.Description, "<[^>]*(>|$)|&nbsp;|&zwnj;|&raquo;|&laquo;|<.*?>", string.Empty);
-            var answer = await Application.Current.MainPage.DisplayAlert(product.Name, description, "Получить", "Отмена");
+            var answer = await Application.Current.MainPage.DisplayAlert(product.Name, description, "Получить", Messages.Cancel);
 
             BuyButton.IsEnabled = true;
             if (!answer)
@@ -49,7 +49,7 @@ namespace Letai.Views
 
                 if (!officeList.Status)
                 {
-                    await Application.Current.MainPage.DisplayAlert("", "Произошла ошибка,попробуйте снова или обратитесь в техническую поддержку", "Хорошо");
+                    await Application.Current.MainPage.DisplayAlert("", "Произошла ошибка,попробуйте снова или обратитесь в техническую поддержку", Messages.Ok);
                     return;
                 }
                 foreach (var office in officeList.Offices)
@@ -59,7 +59,7 @@ namespace Letai.Views
                 }
                 // Cancel or dismissal returns a value matching no office name, so nothing is
                 // ordered.
-                var chooseOffice = await Application.Current.MainPage.DisplayActionSheet("Выберите офис для получения", "Отмена", null, officeNameList.ToArray());
+                var chooseOffice = await Application.Current.MainPage.DisplayActionSheet("Выберите офис для получения", Messages.Cancel, null, officeNameList.ToArray());
 
                 // Matching is by display name: if two offices share a name, an order is placed for
                 // each of them.
@@ -72,11 +72,11 @@ namespace Letai.Views
                         var giftOrderResult = await ApiClient.LoyalityBuyProduct(product.LoyalityAccountId, product.ProductId, null, null, Convert.ToInt32(office.Id));
                         if (giftOrderResult.Status)
                         {
-                            await Application.Current.MainPage.DisplayAlert("", "Заказ успешно сформирован", "Хорошо");
+                            await Application.Current.MainPage.DisplayAlert("", "Заказ успешно сформирован", Messages.Ok);
                         }
                         else
                         {
-                            await Application.Current.MainPage.DisplayAlert("", "Не удалось сформировать заказ, попробуйте снова или обратитесь в техническую поддержку", "Хорошо");
+                            await Application.Current.MainPage.DisplayAlert("", "Не удалось сформировать заказ, попробуйте снова или обратитесь в техническую поддержку", Messages.Ok);
                         }
                     }
                 }

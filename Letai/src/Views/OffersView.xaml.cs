@@ -1,5 +1,6 @@
 using System;
 using Letai.Api;
+using Letai.Helpers;
 using Letai.PelvitixModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -40,7 +41,7 @@ namespace Letai.Views
                 return;
             }
 
-            var goToWebBrowser = await Application.Current.MainPage.DisplayAlert(offer.Title, $"{offer.Description}\n\nПерейти в браузер?", "Перейти", "Отмена");
+            var goToWebBrowser = await Application.Current.MainPage.DisplayAlert(offer.Title, $"{offer.Description}\n\nПерейти в браузер?", "Перейти", Messages.Cancel);
             if (goToWebBrowser)
             {
                 // Throws if Url is not an absolute URI.

@@ -78,12 +78,12 @@ namespace Letai.Views
                                 // listeners refresh different lists.
                                 if (service.Type != "2")
                                 {
-                                    await Application.Current.MainPage.DisplayAlert(service.Name, "Заявка на подключение услуги успешно создана.", "Хорошо");
+                                    await Application.Current.MainPage.DisplayAlert(service.Name, "Заявка на подключение услуги успешно создана.", Messages.Ok);
                                     Update?.Invoke(this, new EventArgs());
                                 }
                                 else
                                 {
-                                    await Application.Current.MainPage.DisplayAlert(service.Name, "Услуга успешно подключена. Код активации придет в течение минуты. Посмотреть его можно на вкладке Управление Услугами", "Хорошо");
+                                    await Application.Current.MainPage.DisplayAlert(service.Name, "Услуга успешно подключена. Код активации придет в течение минуты. Посмотреть его можно на вкладке Управление Услугами", Messages.Ok);
                                     UpdateService?.Invoke(this, new EventArgs());
                                 }
 
@@ -91,7 +91,7 @@ namespace Letai.Views
                                 return;
                             }
                             else
-                                await Application.Current.MainPage.DisplayAlert("Ошибка при подключении!", result.ErrorText, "Хорошо");
+                                await Application.Current.MainPage.DisplayAlert("Ошибка при подключении!", result.ErrorText, Messages.Ok);
                         }
                     }
                 }
@@ -114,14 +114,14 @@ namespace Letai.Views
                             if (result.EndDate != null)
                             {
                                 service.EndDate = result.EndDate;
-                                await Application.Current.MainPage.DisplayAlert(service.Name, service.EndText, "Хорошо");
+                                await Application.Current.MainPage.DisplayAlert(service.Name, service.EndText, Messages.Ok);
 
                                 ((Switch)sender).IsToggled = !((Switch)sender).IsToggled;
                             }
                             else
                             {
                                 service.OrderId = null;
-                                await Application.Current.MainPage.DisplayAlert(service.Name, "Услуга успешно отключена", "Хорошо");
+                                await Application.Current.MainPage.DisplayAlert(service.Name, "Услуга успешно отключена", Messages.Ok);
                                 
                             }
 
@@ -131,7 +131,7 @@ namespace Letai.Views
                             return;
                         }
                         else
-                            await Application.Current.MainPage.DisplayAlert("Ошибка при подключении!", result.ErrorText, "Хорошо");
+                            await Application.Current.MainPage.DisplayAlert("Ошибка при подключении!", result.ErrorText, Messages.Ok);
                     }
                 }
             }
@@ -148,7 +148,7 @@ namespace Letai.Views
             if (contextservice == null)
                 return;
 
-            await Application.Current.MainPage.DisplayAlert(contextservice.Name, contextservice.ShortDescription, "Хорошо");
+            await Application.Current.MainPage.DisplayAlert(contextservice.Name, contextservice.ShortDescription, Messages.Ok);
         }
     }
 }
