@@ -83,8 +83,8 @@ namespace Letai.Droid
                 widgetView.SetViewVisibility(Resource.Id.widgetUpdateTextView, ViewStates.Invisible);
                 ComponentName currentWidget = new ComponentName(context, Class.FromType(typeof(WidgetBig)).Name);
                 AppWidgetManager manger = AppWidgetManager.GetInstance(context);
-                Intent updateIntent = new Intent(context, typeof(MainActivity));
-                PendingIntent openApp = PendingIntent.GetActivity(context, 0, updateIntent, 0);
+                Intent openAppIntent = new Intent(context, typeof(MainActivity));
+                PendingIntent openApp = PendingIntent.GetActivity(context, 0, openAppIntent, 0);
                 widgetView.SetOnClickPendingIntent(Resource.Id.widgetRelativeLayout, openApp);
                 manger.UpdateAppWidget(currentWidget, widgetView);
 
@@ -104,8 +104,8 @@ namespace Letai.Droid
                 if (savedWidgetId != 0)
                 {
                     await LogIn(widgetView, savedWidgetId);
-                    PendingIntent install = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                    widgetView.SetOnClickPendingIntent(Resource.Id.widget_update_icon, install);
+                    PendingIntent updateIconPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.widget_update_icon, updateIconPendingIntent);
                     manger.UpdateAppWidget(savedWidgetId, widgetView);
                 }
                 pendingResult.Finish();
@@ -174,24 +174,24 @@ namespace Letai.Droid
                             IsAccountMobile = true;
                             foreach (ContractType contractType in account.ContractTypesList)
                             {
-                                foreach (ContractCommon contractCollection in contractType.ContractCollection)
+                                foreach (ContractCommon contract in contractType.ContractCollection)
                                 {
                                     // The per-widget setting, keyed by the widget id as a string,
                                     // holds a phone number for mobile accounts or an account id
                                     // otherwise. Without a saved value nothing matches and the
                                     // sign-in message is shown.
                                     string savedPhone = CrossSettings.Current.GetValueOrDefault(widgetId.ToString(), null);
-                                    if (savedPhone != null && savedPhone == contractCollection.Phone)
+                                    if (savedPhone != null && savedPhone == contract.Phone)
                                     {
                                         widgetView.SetTextViewText(Resource.Id.tvMobileBalance, account.Balance + " ₽");
                                         // Must be set before SetVisibilityUp, which reads
                                         // TrafficInfo for mobile lines. If it is null there, the
                                         // exception falls into the catch below and the widget
                                         // shows the error state.
-                                        TrafficInfo = (await ApiClient.GetBalanceInfo(contractCollection.Phone, null, null));
+                                        TrafficInfo = (await ApiClient.GetBalanceInfo(contract.Phone, null, null));
                                         // The stored phone has no country code; "9001234567" is
                                         // shown as "+79001234567".
-                                        widgetView.SetTextViewText(Resource.Id.tvMobileBalanceNumber, "+7" + contractCollection.Phone);
+                                        widgetView.SetTextViewText(Resource.Id.tvMobileBalanceNumber, "+7" + contract.Phone);
                                         SetVisibilityUp(widgetView);
                                         return;
                                     }

@@ -97,11 +97,11 @@ namespace Letai.Droid
 
                 ComponentName thisWidget = new ComponentName(context, Class.FromType(typeof(WidgetBigTransparent)).Name);
                 AppWidgetManager manger = AppWidgetManager.GetInstance(context);
-                Intent boot = new Intent(context, typeof(MainActivity));
+                Intent openAppIntent = new Intent(context, typeof(MainActivity));
                 // Until the loop below replaces it, tapping the logo opens the app rather than
                 // refreshing.
-                var logo = PendingIntent.GetActivity(context, 0, boot, 0);
-                widgetView.SetOnClickPendingIntent(Resource.Id.LinearLogo, logo);
+                var openApp = PendingIntent.GetActivity(context, 0, openAppIntent, 0);
+                widgetView.SetOnClickPendingIntent(Resource.Id.LinearLogo, openApp);
 
                 // Pushes the loading state to every instance before the network work starts, so
                 // the user sees progress at once.
@@ -127,8 +127,8 @@ namespace Letai.Droid
                 {
                     await LogIn(widgetView, savedWidgetId);
 
-                    PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
+                    PendingIntent pendingPhoneUpdate = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, pendingPhoneUpdate);
 
                     manger.UpdateAppWidget(savedWidgetId, widgetView);
                 }
@@ -202,24 +202,24 @@ namespace Letai.Droid
                             // circles and the wired-service message.
                             IsAccountMobile = true;
 
-                            foreach (var contractTypes in account.ContractTypesList)
+                            foreach (var contractType in account.ContractTypesList)
                             {
-                                foreach (var contractCollection in contractTypes.ContractCollection)
+                                foreach (var contract in contractType.ContractCollection)
                                 {
                                     var widgetLoginPhoneNumber = CrossSettings.Current.GetValueOrDefault<string>(widgetId.ToString(), null);
 
-                                    if (widgetLoginPhoneNumber != null && widgetLoginPhoneNumber == contractCollection.Phone)
+                                    if (widgetLoginPhoneNumber != null && widgetLoginPhoneNumber == contract.Phone)
                                     {
                                         widgetView.SetTextViewText(Resource.Id.TextViewBalance, account.Balance + " ₽");
 
                                         // TrafficInfo must be loaded before SetVisibilityUp, which
                                         // reads its fields for the circles.
-                                        TrafficInfo = await ApiClient.GetBalanceInfo(contractCollection.Phone, null, null);
+                                        TrafficInfo = await ApiClient.GetBalanceInfo(contract.Phone, null, null);
                                         
                                         // The saved phone is stored without the country prefix, so
                                         // "+7" is added only for display. For example, 9001234567
                                         // is shown as +79001234567.
-                                        widgetView.SetTextViewText(Resource.Id.TextViewPhoneNumber, "+7" + contractCollection.Phone);
+                                        widgetView.SetTextViewText(Resource.Id.TextViewPhoneNumber, "+7" + contract.Phone);
                                         SetVisibilityUp(widgetView);
                                         return;
                                     }

@@ -87,9 +87,9 @@ namespace Letai.Droid
 
                 ComponentName thisWidget = new ComponentName(context, Class.FromType(typeof(WidgetSmall)).Name);
                 AppWidgetManager manger = AppWidgetManager.GetInstance(context);
-                Intent boot = new Intent(context, typeof(MainActivity));
-                var logo = PendingIntent.GetActivity(context, 0, boot, 0);
-                widgetView.SetOnClickPendingIntent(Resource.Id.LinearLogo, logo);
+                Intent openAppIntent = new Intent(context, typeof(MainActivity));
+                var openApp = PendingIntent.GetActivity(context, 0, openAppIntent, 0);
+                widgetView.SetOnClickPendingIntent(Resource.Id.LinearLogo, openApp);
 
                 // Pushes the loading state to every instance before any network call.
                 manger.UpdateAppWidget(thisWidget, widgetView);
@@ -113,8 +113,8 @@ namespace Letai.Droid
                 {
                     await LogIn(widgetView, savedWidgetId);
 
-                    PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
+                    PendingIntent pendingPhoneUpdate = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, pendingPhoneUpdate);
 
                     manger.UpdateAppWidget(savedWidgetId, widgetView);
                 }
@@ -180,13 +180,13 @@ namespace Letai.Droid
                     {
                         if (account.Type == Messages.Mobile)
                         {
-                            foreach (var contractTypes in account.ContractTypesList)
+                            foreach (var contractType in account.ContractTypesList)
                             {
-                                foreach (var contractCollection in contractTypes.ContractCollection)
+                                foreach (var contract in contractType.ContractCollection)
                                 {
                                     var widgetLoginPhoneNumber = CrossSettings.Current.GetValueOrDefault<string>(widgetId.ToString(), null);
 
-                                    if (widgetLoginPhoneNumber != null && widgetLoginPhoneNumber == contractCollection.Phone)
+                                    if (widgetLoginPhoneNumber != null && widgetLoginPhoneNumber == contract.Phone)
                                     {
                                         widgetView.SetTextViewText(Resource.Id.TextViewBalance, account.Balance + " ₽");
                                         SetVisibilityUp(widgetView);

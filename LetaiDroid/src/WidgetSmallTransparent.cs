@@ -88,9 +88,9 @@ namespace Letai.Droid
 
                 ComponentName thisWidget = new ComponentName(context, Class.FromType(typeof(WidgetSmallTransparent)).Name);
                 AppWidgetManager manger = AppWidgetManager.GetInstance(context);
-                Intent boot = new Intent(context, typeof(MainActivity));
-                var logo = PendingIntent.GetActivity(context, 0, boot, 0);
-                widgetView.SetOnClickPendingIntent(Resource.Id.LinearLogo, logo);
+                Intent openAppIntent = new Intent(context, typeof(MainActivity));
+                var openApp = PendingIntent.GetActivity(context, 0, openAppIntent, 0);
+                widgetView.SetOnClickPendingIntent(Resource.Id.LinearLogo, openApp);
 
                 // Shows the loading state on all instances before the network work starts.
                 manger.UpdateAppWidget(thisWidget, widgetView);
@@ -114,8 +114,8 @@ namespace Letai.Droid
                 {
                     await LogIn(widgetView, savedWidgetId);
 
-                    PendingIntent EmailPendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
-                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, EmailPendingIntent);
+                    PendingIntent pendingPhoneUpdate = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
+                    widgetView.SetOnClickPendingIntent(Resource.Id.LinearPhoneContainer, pendingPhoneUpdate);
 
                     manger.UpdateAppWidget(savedWidgetId, widgetView);
                 }
@@ -181,13 +181,13 @@ namespace Letai.Droid
                     {
                         if (account.Type == Messages.Mobile)
                         {
-                            foreach (var contractTypes in account.ContractTypesList)
+                            foreach (var contractType in account.ContractTypesList)
                             {
-                                foreach (var contractCollection in contractTypes.ContractCollection)
+                                foreach (var contract in contractType.ContractCollection)
                                 {
                                     var widgetLoginPhoneNumber = CrossSettings.Current.GetValueOrDefault<string>(widgetId.ToString(), null);
 
-                                    if (widgetLoginPhoneNumber != null && widgetLoginPhoneNumber == contractCollection.Phone)
+                                    if (widgetLoginPhoneNumber != null && widgetLoginPhoneNumber == contract.Phone)
                                     {
                                         widgetView.SetTextViewText(Resource.Id.TextViewBalance, account.Balance + " ₽");
                                         SetVisibilityUp(widgetView);
