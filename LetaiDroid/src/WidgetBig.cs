@@ -49,10 +49,10 @@ namespace Letai.Droid
             RemoteViews widgetView = new RemoteViews(context.PackageName, Resource.Layout.Widget);
 
             Intent intent = new Intent(context, typeof(WidgetBig));
-            intent.SetAction("android.appwidget.action.APPWIDGET_UPDATE");
+            intent.SetAction(AppWidgetManager.ActionAppwidgetUpdate);
             // The whole id array travels under "appWidgetId". UpdateCurrent with request code 0
             // reuses one PendingIntent and replaces its extras, so the latest array wins.
-            intent.PutExtra("appWidgetId", appWidgetIds);
+            intent.PutExtra(AppWidgetManager.ExtraAppwidgetId, appWidgetIds);
             PendingIntent pendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.UpdateCurrent);
             widgetView.SetOnClickPendingIntent(Resource.Id.widgetRelativeLayout, pendingIntent);
             return widgetView;
@@ -64,7 +64,7 @@ namespace Letai.Droid
             {
                 // The widget's saved phone or account choice is stored under its id. Removing it
                 // here drops the selection, or removes key "0" when no id came with the intent.
-                int appWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                int appWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
                 CrossSettings.Current.Remove(appWidgetId.ToString());
             }
 
@@ -100,7 +100,7 @@ namespace Letai.Droid
 
                 // GetIntExtra gives 0 when the extra is absent or not a single int. Only the configure
                 // screen sends a single id; 0 is no widget, so it gets no extra sign-in or update.
-                int savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                int savedWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
                 if (savedWidgetId != 0)
                 {
                     await LogIn(widgetView, savedWidgetId);

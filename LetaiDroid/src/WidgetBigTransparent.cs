@@ -57,7 +57,7 @@ namespace Letai.Droid
             intentUpdate.SetAction(AppWidgetManager.ActionAppwidgetUpdate);
             // This extra is an int array, while OnReceive reads "appWidgetId" with GetIntExtra. An
             // int array read that way falls back to the default 0.
-            intentUpdate.PutExtra("appWidgetId", appWidgetIds);
+            intentUpdate.PutExtra(AppWidgetManager.ExtraAppwidgetId, appWidgetIds);
             // Request code 0 with UpdateCurrent means every broadcast PendingIntent built this way
             // for the class shares one slot. The latest extras replace the earlier ones.
             PendingIntent pendingUpdate = PendingIntent.GetBroadcast(context, 0, intentUpdate, PendingIntentFlags.UpdateCurrent);
@@ -73,7 +73,7 @@ namespace Letai.Droid
             // widget id to a line. A later widget given the same id starts unbound.
             if (intent.Action.Equals(Constants.AppDelete) || intent.Action.Equals(Constants.AppDisabled))
             {
-                var appWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                var appWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
 
                 CrossSettings.Current.Remove(appWidgetId.ToString()); 
             }
@@ -122,7 +122,7 @@ namespace Letai.Droid
 
                 // When the extra is missing this is 0. Only the configure screen sends a single id;
                 // 0 is no widget, so it gets no extra sign-in or update.
-                var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                var savedWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
                 if (savedWidgetId != 0)
                 {
                     await LogIn(widgetView, savedWidgetId);

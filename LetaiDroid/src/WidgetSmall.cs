@@ -50,7 +50,7 @@ namespace Letai.Droid
             intentUpdate.SetAction(AppWidgetManager.ActionAppwidgetUpdate);
             // This is an int array, while OnReceive reads the same key with GetIntExtra and so
             // gets the default 0.
-            intentUpdate.PutExtra("appWidgetId", appWidgetIds);
+            intentUpdate.PutExtra(AppWidgetManager.ExtraAppwidgetId, appWidgetIds);
             // Request code 0 with UpdateCurrent makes all broadcast PendingIntents of this class
             // share one slot. The newest extras win.
             PendingIntent pendingUpdate = PendingIntent.GetBroadcast(context, 0, intentUpdate, PendingIntentFlags.UpdateCurrent);
@@ -64,7 +64,7 @@ namespace Letai.Droid
         {
             if (intent.Action.Equals(Constants.AppDelete) || intent.Action.Equals(Constants.AppDisabled))
             {
-                var appWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                var appWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
 
                 // Forgets the line bound to this widget id.
                 CrossSettings.Current.Remove(appWidgetId.ToString());
@@ -108,7 +108,7 @@ namespace Letai.Droid
 
                 // Without the extra this is 0, which is no widget, so it gets no extra sign-in or
                 // update. Only the configure screen sends a single id.
-                var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                var savedWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
                 if (savedWidgetId != 0)
                 {
                     await LogIn(widgetView, savedWidgetId);

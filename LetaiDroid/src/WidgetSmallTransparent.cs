@@ -50,7 +50,7 @@ namespace Letai.Droid
             var intentUpdate = new Intent(context, typeof(WidgetSmallTransparent));
             intentUpdate.SetAction(AppWidgetManager.ActionAppwidgetUpdate);
             // An int array under a key that OnReceive reads as a single int, which yields 0.
-            intentUpdate.PutExtra("appWidgetId", appWidgetIds);
+            intentUpdate.PutExtra(AppWidgetManager.ExtraAppwidgetId, appWidgetIds);
             // Request code 0 with UpdateCurrent means all broadcast PendingIntents of this class
             // share one slot.
             PendingIntent pendingUpdate = PendingIntent.GetBroadcast(context, 0, intentUpdate, PendingIntentFlags.UpdateCurrent);
@@ -64,7 +64,7 @@ namespace Letai.Droid
         {
             if (intent.Action.Equals(Constants.AppDelete) || intent.Action.Equals(Constants.AppDisabled))
             {
-                var appWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                var appWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
 
                 // Drops the saved line binding for this widget id.
                 CrossSettings.Current.Remove(appWidgetId.ToString());
@@ -109,7 +109,7 @@ namespace Letai.Droid
 
                 // Defaults to 0 when absent. Id 0 is no widget, so it gets no extra sign-in or
                 // update. Only the configure screen sends a single id.
-                var savedWidgetId = intent.GetIntExtra("appWidgetId", 0);
+                var savedWidgetId = intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
                 if (savedWidgetId != 0)
                 {
                     await LogIn(widgetView, savedWidgetId);
