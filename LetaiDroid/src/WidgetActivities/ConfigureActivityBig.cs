@@ -49,9 +49,6 @@ namespace Letai.Droid.WidgetActivities
                 return;
             }
 
-            var manager = AppWidgetManager.GetInstance(this);
-            var widgetView = new RemoteViews(this.PackageName, Resource.Layout.widgetBig);
-
             // The OK handler is attached only after login and the account load finish, so taps
             // during loading do nothing.
             await LogIn(errorText, spinner, progressBar);
