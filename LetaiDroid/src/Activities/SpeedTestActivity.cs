@@ -27,8 +27,8 @@ namespace Letai.Droid.Activities {
         /// Last computed rate in megabits per second, shared by all transfer stages; each stage
         /// sets it to -1 until a progress event arrives.
         /// </summary>
-        private double _temp = -1;
-        private static readonly string TestUrl = Environment.GetEnvironmentVariable("LETAI_SPEED_PING_HOST") ?? "speedtest.tele2.net";
+        private double _rate = -1;
+        private static readonly string PingHost = Environment.GetEnvironmentVariable("LETAI_SPEED_PING_HOST") ?? "speedtest.tele2.net";
         private static readonly string HttpHost = Environment.GetEnvironmentVariable("LETAI_SPEED_HTTP") ?? "http://speedtest.tele2.net";
         private static readonly string FtpHost = Environment.GetEnvironmentVariable("LETAI_SPEED_FTP") ?? "ftp://speedtest.tele2.net";
         private TaskCompletionSource<bool> _taskCompletion;
@@ -42,7 +42,7 @@ namespace Letai.Droid.Activities {
         private bool _isHttp;
         
         /// <summary>
-        /// Runs the stages strictly in sequence because they share _temp, _stopwatch, _webClient
+        /// Runs the stages strictly in sequence because they share _rate, _stopwatch, _webClient
         /// and _taskCompletion; running them in parallel would mix their numbers.
         /// </summary>
         public async Task StartTest(string login, int isImsi) {
@@ -89,9 +89,9 @@ namespace Letai.Droid.Activities {
         /// </summary>
         public async Task DownloadHttp() {
             try {
-                // Tells the shared completion handler which model field receives _temp.
+                // Tells the shared completion handler which model field receives _rate.
                 _isHttp = true;
-                _temp = -1;
+                _rate = -1;
                 _stopwatch = new Stopwatch();
                 using( _webClient = new WebClient()){
                     _webClient.DownloadDataCompleted += OnDownloadDataCompleted;
@@ -124,7 +124,7 @@ namespace Letai.Droid.Activities {
             try {
                 // Bits over seconds in megabits, rounded to two places; e.g. 500000 bytes after 2
                 // s gives 4000000 / 1000000 / 2 = 2.00.
-                _temp = Math.Round(((args.BytesReceived * 8) / (1000.00 * 1000.00) / _stopwatch.Elapsed.TotalSeconds), 2);
+                _rate = Math.Round(((args.BytesReceived * 8) / (1000.00 * 1000.00) / _stopwatch.Elapsed.TotalSeconds), 2);
             }
             catch { }
         }
@@ -136,9 +136,9 @@ namespace Letai.Droid.Activities {
         private void OnDownloadDataCompleted(object sender, DownloadDataCompletedEventArgs args) {
             var result = args.Error == null;
             if (_isHttp) {
-                _speedInfoModel.DownloadHttp = _temp;
+                _speedInfoModel.DownloadHttp = _rate;
             } else {
-                _speedInfoModel.DownloadFttp = _temp;
+                _speedInfoModel.DownloadFttp = _rate;
             }
             _taskCompletion.SetResult(result);
         }
@@ -153,7 +153,7 @@ namespace Letai.Droid.Activities {
         public async Task DownloadFtp() {
             try {
                 _isHttp = false;
-                _temp = -1;
+                _rate = -1;
                 _stopwatch = new Stopwatch();
                 using (_webClient = new WebClient()) {
                     _webClient.DownloadDataCompleted += OnDownloadDataCompleted;
@@ -186,7 +186,7 @@ namespace Letai.Droid.Activities {
         /// </summary>
         public async Task UploadFtp() {
             try {
-                _temp = -1;
+                _rate = -1;
                 _stopwatch = new Stopwatch();
                 using (_webClient = new WebClient()) {
                     _webClient.UploadDataCompleted += OnUploadDataCompleted;
@@ -222,7 +222,7 @@ namespace Letai.Droid.Activities {
 
         private void OnUploadProgressChanged(object sender, UploadProgressChangedEventArgs args) {
             try {
-                _temp = Math.Round(((args.BytesSent * 8) / (1000.00 * 1000.00) / _stopwatch.Elapsed.TotalSeconds), 2);
+                _rate = Math.Round(((args.BytesSent * 8) / (1000.00 * 1000.00) / _stopwatch.Elapsed.TotalSeconds), 2);
             }
             catch {
                 //ignored
@@ -231,7 +231,7 @@ namespace Letai.Droid.Activities {
 
         private void OnUploadDataCompleted(object sender, UploadDataCompletedEventArgs args) {
             var result = args.Error == null;
-            _speedInfoModel.UploadFtp = _temp;
+            _speedInfoModel.UploadFtp = _rate;
             _taskCompletion.SetResult(result);
         }
         #endregion
@@ -252,7 +252,7 @@ namespace Letai.Droid.Activities {
                         count++;
                         _taskCompletion = new TaskCompletionSource<bool>();
                         try {
-                            ping.SendAsync(TestUrl, null);
+                            ping.SendAsync(PingHost, null);
                             result = await _taskCompletion.Task;
                         } catch {
                             result = false;
