@@ -32,7 +32,7 @@ namespace Letai
 		public static void UpdateBalance()
 		{
 			if (Application.Current.MainPage is MasterDetailPage) {
-				((MainPage)Application.Current.MainPage).UpdateBalance2();
+				((MainPage)Application.Current.MainPage).UpdateBalanceWithoutReload();
 			}
 		}
 	}

@@ -775,7 +775,7 @@ namespace Letai.Pages
         }
 
 
-        public async void UpdateBalance2()
+        public async void UpdateBalanceWithoutReload()
         {
             try
             {
